@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Has only an empty Start, so attaching it adds no behaviour.
+/// </summary>
+public class DeleteScene : MonoBehaviour {
+
+	void Start () {
+	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using com.sytelor;
+
+/// <summary>
+/// Holds no logic.
+/// </summary>
+public class HomeViewControl : MonoBehaviour {
+	
+}
