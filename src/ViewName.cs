@@ -1,0 +1,35 @@
+/// <summary>
+/// 页面名称，与 Resources/View/16-9 及 View/4-3 下的预制体同名
+/// </summary>
+public enum ViewName {
+    None = 0,
+    LoginView,
+    HomeView,
+    ChildMenuView,
+    CompanyProfileView,
+    CertificateView,
+    ProjectCasesView,
+    QualificationsView,
+    DealerView,
+    VideoView,
+    ContactUsView,
+    ProductContainerView,
+    ProductDetails,
+    SceneView,
+    SceneHotSpotView,
+    InteractionView,
+    PaveView,
+    VRView,
+    ShareView,
+    FullShotListView,
+    FullShotView,
+    CustomerView,
+    AddGuestView,
+    MoreView,
+    AboutView,
+    CalculatorView,
+    PanoramicListView,
+    PictureZoomView,
+    BigImageView,
+    FullScreenBigImageView
+}
