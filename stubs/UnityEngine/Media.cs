@@ -19,7 +19,55 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
+        byte[] _image;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        /// <summary>Takes a PNG or JPEG: its size, and its bytes for EncodeToPNG.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            var read = FromBytes(data);
+            width = read.width;
+            height = read.height;
+            _image = data;
+            return read.width != 8 || read.height != 8;
+        }
+
+        /// <summary>The loaded image, or a blank (white) PNG of the texture's size: nothing is rendered.</summary>
+        public byte[] EncodeToPNG()
+        {
+            if (_image != null && _image.Length > 1 && _image[0] == 0x89) return _image;
+            var raw = new MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(raw, System.IO.Compression.CompressionLevel.Fastest, true))
+            {
+                var row = new byte[1 + width * 3];
+                for (int i = 1; i < row.Length; i++) row[i] = 255;
+                for (int y = 0; y < height; y++) z.Write(row, 0, row.Length);
+            }
+            var png = new MemoryStream();
+            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
+            Chunk(png, "IHDR", BigEndian(width).Concat(BigEndian(height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
+            Chunk(png, "IDAT", raw.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+        static byte[] BigEndian(int v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
+        static uint Crc32(byte[] data)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in data)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            return ~crc;
+        }
+        static void Chunk(Stream s, string type, byte[] data)
+        {
+            var typed = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            s.Write(BigEndian(data.Length));
+            s.Write(typed);
+            s.Write(BigEndian((int)Crc32(typed)));
+        }
 
         /// <summary>An image's size from its PNG or JPEG header; anything else is Unity's 8x8 error texture.</summary>
         public static Texture2D FromBytes(byte[] data)
@@ -179,6 +227,12 @@ namespace UnityEngine
         public Material sharedMaterial { get { return material; } set { material = value; } }
     }
     public class MeshRenderer : Renderer { }
+
+    namespace VR
+    {
+        /// <summary>Stereo rendering on or off; the stand-in renders nothing either way.</summary>
+        public static class VRSettings { public static bool enabled { get; set; } }
+    }
 
     public struct Ray
     {

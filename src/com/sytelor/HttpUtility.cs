@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -39,6 +40,30 @@ namespace com.sytelor {
             StartCoroutine(_Request(new WWW(GetUrl(path), data, _Headers()), callback));
         }
 
+        /// <summary>
+        /// 图片：有本地缓存时读缓存，否则下载并存入缓存；没有路径时回调 null，下载失败时是 8x8 的错误图
+        /// </summary>
+        public void GetTexture(string path, Action<Texture2D> callback) {
+            if(string.IsNullOrEmpty(path)) {
+                callback(null);
+                return;
+            }
+            string file = GetCacheFile(path);
+            if(File.Exists(file))
+                StartCoroutine(_LoadTexture(new WWW("file://" + file), null, callback));
+            else
+                StartCoroutine(_LoadTexture(new WWW(GetUrl(path)), file, callback));
+        }
+
+        /// <summary>
+        /// 服务器文件在本地缓存中的位置
+        /// </summary>
+        public static string GetCacheFile(string path) {
+            string folder = Path.Combine(Application.persistentDataPath, "cache");
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, path.TrimStart('/').Replace('/', '_').Replace('?', '_').Replace('=', '_'));
+        }
+
         private Dictionary<string, string> _Headers() {
             var headers = new Dictionary<string, string>();
             headers["Content-Type"] = "application/json";
@@ -59,6 +84,14 @@ namespace com.sytelor {
             if(model == null)
                 model = new T { errcode = -1, errmsg = "网络连接失败，请检查网络！" };
             callback(new KeyValuePair<bool, T>(www.error == null && model.errcode == 0, model));
+        }
+
+        private IEnumerator _LoadTexture(WWW www, string saveTo, Action<Texture2D> callback) {
+            while(!www.isDone)
+                yield return null;
+            if(www.error == null && saveTo != null)
+                File.WriteAllBytes(saveTo, www.bytes);
+            callback(www.texture);
         }
     }
 }

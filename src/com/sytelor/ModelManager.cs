@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -36,6 +37,12 @@ namespace com.sytelor {
                     _cache = HasCache ? JsonConvert.DeserializeObject<SyncResponseModel>(File.ReadAllText(CachePath)) : new SyncResponseModel();
                 return _cache;
             }
+        }
+        /// <summary>
+        /// 本地数据改动（如收藏）后存盘
+        /// </summary>
+        public static void SaveCache() {
+            File.WriteAllText(CachePath, JsonConvert.SerializeObject(Cache));
         }
         #endregion
 
@@ -83,12 +90,81 @@ namespace com.sytelor {
             HttpUtility.Instance.Get<SyncResponseModel>("api/sync", result => {
                 if(result.Key) {
                     _cache = result.Value;
-                    File.WriteAllText(CachePath, JsonConvert.SerializeObject(_cache));
+                    SaveCache();
                 }
                 else {
                     PopupsManager.ShowToast(result.Value.errmsg);
                 }
                 onFinished();
+            });
+        }
+        #endregion
+
+        #region 产品
+        /// <summary>
+        /// 分类及其子分类下的公司资源
+        /// </summary>
+        public static void GetCompanyResourceData(CompanyResourceCategoryItemModel category, Action<List<CompanyResourceItemModel>> callback) {
+            var ids = new List<string> { category.id };
+            ids.AddRange(category.subcategories.Select(c => c.id));
+            callback(Cache.company_resource.SelectMany(group => group.resource_list).Where(r => ids.Contains(r.category_id)).ToList());
+        }
+
+        /// <summary>
+        /// 分类及其下级分类的产品
+        /// </summary>
+        public static void GetCategoryProducts(GoodsClassItemModel category, Action<List<GoodsCommonItemModel>> callback) {
+            var ids = new List<string>();
+            _AddClassIds(category, ids);
+            callback(Cache.goods.FindAll(g => ids.Contains(g.stc_id)));
+        }
+
+        private static void _AddClassIds(GoodsClassItemModel category, List<string> ids) {
+            ids.Add(category.stc_id);
+            if(category.stc_children != null)
+                category.stc_children.ForEach(c => _AddClassIds(c, ids));
+        }
+
+        /// <summary>
+        /// 按名称搜索全部产品，不分大小写；空的关键字得到全部
+        /// </summary>
+        public static void GetSearchInAllProducts(string keyword, Action<List<GoodsCommonItemModel>> callback) {
+            callback(Cache.goods.FindAll(g => g.goods_name.ToLower().Contains((keyword ?? string.Empty).Trim().ToLower())));
+        }
+
+        public static void GetFavoriteProducts(Action<List<GoodsCommonItemModel>> callback) {
+            callback(Cache.goods.FindAll(g => Cache.favorite.Contains(g.goods_commonid)));
+        }
+
+        public static void GetAllSeams(Action<List<SeamItemModel>> callback) {
+            callback(new List<SeamItemModel>(Cache.seam));
+        }
+
+        public static void GetSeamsFromCategory(SeamCategoryItemModel category, Action<List<SeamItemModel>> callback) {
+            callback(Cache.seam.FindAll(s => s.category_id == category.id));
+        }
+
+        /// <summary>
+        /// 适用于该产品用途的铺贴分类；拿头的第二块（10、12）与第一块（9、11）同类
+        /// </summary>
+        public static void GetPavingCategory(GoodsCommonItemModel product, Action<List<PavingCategoryItemModel>> callback) {
+            callback(Cache.paving_category.FindAll(c => c.product_type_id == product.goods_common_use.Combine()));
+        }
+
+        public static void GetPavingTypes(PavingCategoryItemModel category, Action<List<PavingTypeItemModel>> callback) {
+            callback(Cache.paving_type.FindAll(t => t.category_id == category.id));
+        }
+        #endregion
+
+        #region 全景
+        /// <summary>
+        /// 账号的全景，按空间、风格（"0" 为全部）与名称筛选；失败时为空列表
+        /// </summary>
+        public static void GetPanoramas(Action<List<PanoramaItemModel>> callback, string roomId, string styleId, string searchText) {
+            HttpUtility.Instance.Get<PanoramaResponseModel>("api/panorama", result => {
+                callback(result.Value.list.FindAll(p => (roomId == "0" || p.room_type_id == roomId)
+                    && (styleId == "0" || p.style_id == styleId)
+                    && p.name.Contains((searchText ?? string.Empty).Trim())));
             });
         }
         #endregion
