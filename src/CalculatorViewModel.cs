@@ -251,8 +251,9 @@ public class CalculatorViewModel : MonoBehaviour {
     private void OnTitleNum() {
         // Rounds up to a tenth. For 4 x 3 at 5%, 12.6*10 = 126, which stays 12.6. An area of 12.61
         // gives 126.1, rounded up to 127, so 12.7. The factor is a single-precision 0.1, and Round
-        // to one decimal removes its error.
-        double titleNum = System.Math.Round(System.Math.Ceiling(HouseLength * HouseWidth * (1 + AttritionRate) * 10) * 0.100000001490116119384765625, 1);
+        // to one decimal removes its error. The tenths are rounded to 9 decimals before rounding up,
+        // so that binary error (4 * 3 * 1.05 * 10 = 126.00000000000001) does not add a tenth.
+        double titleNum = System.Math.Round(System.Math.Ceiling(System.Math.Round(HouseLength * HouseWidth * (1 + AttritionRate) * 10, 9)) * 0.100000001490116119384765625, 1);
         _totalTile.text = titleNum.ToString();
         _totalTileNum = titleNum;
     }

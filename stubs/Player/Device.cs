@@ -192,6 +192,7 @@ public class Device
     #region show
     void Show()
     {
+        Output("screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? ", full screen" : ""));
         foreach (var root in Host.SceneRoots.Where(g => g.activeInHierarchy && g.name == "UI Root"))
             Show(root, 0);
     }
