@@ -138,6 +138,7 @@ public class Guest : MonoBehaviour {
                     PopupsManager.ShowToast("申请失败，请再试一试！", 2);
                     return;
                 }
+                _guestModel.tryoutItem = tryoutStatusModel.tryoutItem;
                 _SetInvike(true);
                 _troutNum.text = tryoutStatusModel.tryoutItem.tryout_name;
             });
@@ -157,6 +158,7 @@ public class Guest : MonoBehaviour {
                 PopupsManager.ShowToast(tryoutStatusModel.errmsg, 2);
                 return;
             }
+            _guestModel.tryoutItem.tryout_state = "0";
             _SetInvike(false);
         });
     }

@@ -1,0 +1,116 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+public class CustomerTests
+{
+    static App Open()
+    {
+        var app = new App();
+        app.LogIn();
+        app.Do("click Buttons/Customer", "wait 1");
+        return app;
+    }
+
+    // The rows top to bottom, "name@y": `show` lists the grid's children in their order, not where they stand.
+    static string Column(App app)
+    {
+        app.Do("wait 1.5");
+        var device = typeof(App).GetField("_device", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app);
+        var assemblies = AssemblyLoadContext.GetLoadContext(device.GetType().Assembly).Assemblies.ToList();
+        var label = assemblies.First(a => a.GetName().Name == "Plugins").GetType("UILabel");
+        dynamic view = assemblies.First(a => a.GetName().Name == "UnityEngine").GetType("UnityEngine.GameObject")
+            .GetMethod("Find").Invoke(null, new object[] { "CustomerView(Clone)" });
+        return string.Join(" ", ((IEnumerable)view.transform.Find("List/Grid")).Cast<dynamic>()
+            .Where(row => row.gameObject.activeSelf).OrderByDescending(row => (float)row.localPosition.y)
+            .Select(row => ((dynamic)row.Find("Name").GetComponent(label)).text + "@" + ((float)row.localPosition.y + 0f)));
+    }
+
+    [Fact]
+    public void ListShowsTheAccountsGuestsNewestFirst()
+    {
+        using var app = Open();
+        Assert.Matches("Name \"王先生\"[^@]*Phone \"13800000003\"[^@]*Tryout \"T100002\"[^@]*Date \"2023-11-1[67]\"", app.Show());
+        Assert.Equal("王先生@0 李女士@-110 张先生@-220", Column(app));
+    }
+
+    [Fact]
+    public void SearchFindsByNameAndByPhone()
+    {
+        using var app = Open();
+        app.Do("type Search 李", "wait 0.5");
+        Assert.Equal("李女士@0", Column(app));
+        app.Do("type Search 0001", "wait 0.5");
+        Assert.Equal("张先生@0", Column(app));
+    }
+
+    [Fact]
+    public void AddedGuestIsListedFirstAndTheOthersMoveDown()
+    {
+        using var app = Open();
+        app.Do("click Add", "wait 0.5", "type NameInput 陈女士", "type PhoneInput 13800000009", "click Girl", "click Submit", "wait 1");
+        Assert.DoesNotContain("AddGuestView", app.Show());
+        Assert.Equal("陈女士@0 王先生@-110 李女士@-220 张先生@-330", Column(app));
+        Assert.Contains("Phone \"13800000009\"", app.Show());
+    }
+
+    [Fact]
+    public void RefusedAddShowsTheServersMessageAndStaysOpen()
+    {
+        using var app = Open();
+        app.Do("click Add", "wait 0.5", "type PhoneInput 13800000009", "click Submit", "wait 0.5");
+        Assert.Contains("Waring \"请输入客户姓名\"", app.Show());
+        Assert.Equal("王先生@0 李女士@-110 张先生@-220", Column(app));
+    }
+
+    [Fact]
+    public void CloseFadesTheAddViewOut()
+    {
+        using var app = Open();
+        app.Do("click Add", "wait 0.5", "click Close");
+        Assert.Contains("AddGuestView", app.Show());
+        app.Do("wait 0.5");
+        Assert.DoesNotContain("AddGuestView", app.Show());
+    }
+
+    [Fact]
+    public void TappingThePhoneCallsIt()
+    {
+        using var app = Open();
+        Assert.Contains("OpenURL tel:13800000003", app.Do("click Phone"));
+    }
+
+    [Fact]
+    public void TrialTurnsOnAndOffAfterTheConfirm()
+    {
+        using var app = Open();
+        app.Do("type Search 李", "wait 0.5", "click Invike", "wait 0.5");
+        Assert.Matches("Tryout \"T1\\d{5}\"", app.Show());
+        app.Do("click Invike");
+        Assert.Contains("Message \"取消客户 李女士 的体验\"", app.Show());
+        app.Do("click Confirm", "wait 0.5", "click Invike", "wait 0.5");
+        Assert.DoesNotContain("Alert", app.Show());
+    }
+
+    [Fact]
+    public void SwipedLeftRowDeletesAndTheRowsBelowMoveUp()
+    {
+        using var app = Open();
+        app.Do("drag Guest(Clone) -150 0", "click Delete", "wait 0.5");
+        Assert.Equal("李女士@0 张先生@-110", Column(app));
+        app.Do("click Back", "wait 1", "click Buttons/Customer", "wait 1");
+        Assert.DoesNotContain("王先生", app.Show());
+    }
+
+    [Fact]
+    public void BackLeavesForHome()
+    {
+        using var app = Open();
+        app.Do("click Back", "wait 1");
+        string screen = app.Show();
+        Assert.Contains("HomeView", screen);
+        Assert.DoesNotContain("CustomerView", screen);
+    }
+}
