@@ -1,7 +1,5 @@
-using System.Collections;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class CustomerTests
@@ -14,18 +12,13 @@ public class CustomerTests
         return app;
     }
 
-    // The rows top to bottom, "name@y": `show` lists the grid's children in their order, not where they stand.
+    // The rows top to bottom, "name@y", from where `show` says each row stands.
     static string Column(App app)
     {
         app.Do("wait 1.5");
-        var device = typeof(App).GetField("_device", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app);
-        var assemblies = AssemblyLoadContext.GetLoadContext(device.GetType().Assembly).Assemblies.ToList();
-        var label = assemblies.First(a => a.GetName().Name == "Plugins").GetType("UILabel");
-        dynamic view = assemblies.First(a => a.GetName().Name == "UnityEngine").GetType("UnityEngine.GameObject")
-            .GetMethod("Find").Invoke(null, new object[] { "CustomerView(Clone)" });
-        return string.Join(" ", ((IEnumerable)view.transform.Find("List/Grid")).Cast<dynamic>()
-            .Where(row => row.gameObject.activeSelf).OrderByDescending(row => (float)row.localPosition.y)
-            .Select(row => ((dynamic)row.Find("Name").GetComponent(label)).text + "@" + ((float)row.localPosition.y + 0f)));
+        var rows = Regex.Matches(app.Show(), @"Guest\(Clone\)[^\n]*\[at -?\d+,(-?\d+)\]\n(?:  +[^\n]*\n)*?  +Name ""([^""]*)""")
+            .Select(m => (y: int.Parse(m.Groups[1].Value), name: m.Groups[2].Value));
+        return string.Join(" ", rows.OrderByDescending(r => r.y).Select(r => r.name + "@" + r.y));
     }
 
     [Fact]

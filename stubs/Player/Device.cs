@@ -210,6 +210,8 @@ public class Device
         if (texture != null) line.Append(texture.mainTexture == null ? " [texture none]" : " [texture " + texture.mainTexture.width + "x" + texture.mainTexture.height + "]");
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" [sprite ").Append(sprite.spriteName).Append(']');
         if (toggle != null) line.Append(toggle.value ? " [on]" : " [off]");
+        var at = go.transform.localPosition;
+        if (go.GetComponent<Collider>() != null) line.Append(" [at ").Append(at.x.ToString("0", CultureInfo.InvariantCulture)).Append(',').Append(at.y.ToString("0", CultureInfo.InvariantCulture)).Append(']');
         float alpha = Alpha(go);
         if (alpha < 0.999f) line.Append(" [alpha ").Append(alpha.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
         Output(line.ToString());
