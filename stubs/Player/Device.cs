@@ -111,16 +111,19 @@ public class Device
         return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
     }
 
-    /// <summary>The active object whose path ends with the given one; for a pointer event it must be
-    /// hit as NGUI hits it: an enabled collider and a visible widget.</summary>
+    /// <summary>The active object whose path ends with the given one (PATH#N: the N-th of them, for
+    /// clones of one name); for a pointer event it must be hit as NGUI hits it: an enabled collider and
+    /// a visible widget.</summary>
     static GameObject Target(string path, bool pointer)
     {
+        int hash = path.LastIndexOf('#'), nth = hash < 0 ? 1 : int.Parse(path.Substring(hash + 1));
+        if (hash >= 0) path = path.Substring(0, hash);
         var found = Host.SceneRoots.SelectMany(All)
             .Where(g => g.activeInHierarchy && ("/" + PathOf(g)).EndsWith("/" + path))
             .ToList();
-        if (found.Count == 0) throw new MissingTargetException("no active object at " + path);
-        if (!pointer) return found[0];
-        var hit = found.FirstOrDefault(g => g.GetComponent<Collider>() != null && g.GetComponent<Collider>().enabled && Alpha(g) >= 0.001f);
+        if (found.Count < nth) throw new MissingTargetException("no active object at " + path);
+        if (!pointer) return found[nth - 1];
+        var hit = found.Where(g => g.GetComponent<Collider>() != null && g.GetComponent<Collider>().enabled && Alpha(g) >= 0.001f).Skip(nth - 1).FirstOrDefault();
         if (hit == null) throw new MissingTargetException("nothing to touch at " + path + " (no enabled collider, or not visible)");
         return hit;
     }
