@@ -47,6 +47,9 @@ public class MyButton : MonoBehaviour
             _LastButton = value;
         }
     }
+    //正在点击的按钮
+    public static MyButton Current { get; private set; }
+    public static MyButton LastBtn { get { return _LastButton; } }
     //按钮不被选中时的回调
     private Action _mRestAction = null;
     public Action _RestAction
@@ -87,6 +90,7 @@ public class MyButton : MonoBehaviour
     //点击切换按钮
     public void OnClick()
     {
+        Current = this;
         // Buttons with _allowSelf keep their selection when tapped again instead of toggling off.
         if (_allowSelf)
         {
@@ -132,6 +136,12 @@ public class MyButton : MonoBehaviour
         {
             _RestAction();
         }
+    }
+
+    //还原自己
+    public void RestSelf()
+    {
+        RestSelect();
     }
 
     //切换上一个按钮

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using com.sytelor;
 
-public class PaveViewModel
+public class PaveViewModel : MonoBehaviour
 {
 	#region 铺贴通道 PaveViewModel_PavePass
 
@@ -535,16 +535,16 @@ public class PaveViewModel
 	public GoodsCommonItemModel _CurrentProduct { get { return _currentProduct; } }
 	public WrapContent ProductList { get { return _ProductList; } }
 
-	GoodsCommonItemModel _currentProduct;
-	Product _currentProductItem;
+	public GoodsCommonItemModel _currentProduct;
+	protected Product _currentProductItem;
 	List<GoodsCommonItemModel> productDataList = new List<GoodsCommonItemModel>();
-	Dictionary<GameObject, Product> _productItemList = new Dictionary<GameObject, Product>();
+	protected Dictionary<GameObject, Product> _productItemList = new Dictionary<GameObject, Product>();
 	Action _cleaSaerchAction;//清楚收索的个数缓存 防止多次触发清楚操作
 	bool _isClearSearch;
 	Action restFavoriteAction;
 	string _lastProductUse = "-1";
 
-	void _Start_Product()
+	protected void _Start_Product()
 	{
 		EventDelegate.Add(_search.onChange, _OnSearch);
 		UIEventListener.Get(_search.gameObject).onClick += (g) =>
@@ -592,7 +592,7 @@ public class PaveViewModel
 		_productItemList.Add(g, g.GetComponent<Product>());
 	}
 
-	public void _ClickProduct(GameObject g)
+	public virtual void _ClickProduct(GameObject g)
 	{
 		Product item = _productItemList[g];
 		_currentProductItem = item;
