@@ -260,3 +260,20 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>An asset bundle as the stand-in keeps one: a prefab file of the DESIGN.md form.</summary>
+    public sealed class AssetBundle : Object
+    {
+        GameObject _main;
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!System.IO.File.Exists(path)) return null;
+            return new AssetBundle { _main = Serializer.LoadPrefab(path), name = System.IO.Path.GetFileName(path) };
+        }
+        public Object mainAsset { get { return _main; } }
+        public T[] LoadAllAssets<T>() where T : Object { return _main is T main ? new[] { main } : new T[0]; }
+        public void Unload(bool unloadAllLoadedObjects) { _main = null; }
+    }
+}

@@ -156,6 +156,35 @@ namespace com.sytelor {
         }
         #endregion
 
+        #region 场景
+        /// <summary>
+        /// 房间场景：按空间与风格（0 为全部）、下载状态、名称筛选，再排序
+        /// </summary>
+        public static void GetRoomScenes(Action<List<RoomSceneItemModel>> callback, int spaceId, int styleId, CacheType cacheType, SortType sortType, string searchText, SceneSearchType searchType) {
+            callback(_FilterScenes(Cache.room_scene.FindAll(s => spaceId == 0 || s.room_type_id == spaceId.ToString()), styleId, cacheType, sortType, searchText,
+                s => s.IsDownloaded()));
+        }
+
+        /// <summary>
+        /// 户型场景：按户型类型（0 为全部）等筛选，同房间场景
+        /// </summary>
+        public static void GetHouseScenes(Action<List<HouseSceneItemModel>> callback, int spaceId, int styleId, CacheType cacheType, SortType sortType, string searchText, SceneSearchType searchType) {
+            callback(_FilterScenes(Cache.house_scene.FindAll(s => spaceId == 0 || s.house_type_id == spaceId.ToString()), styleId, cacheType, sortType, searchText,
+                s => { bool downloaded = false; s.IsDownloaded(d => downloaded = d); return downloaded; }));
+        }
+
+        private static List<T> _FilterScenes<T>(List<T> scenes, int styleId, CacheType cacheType, SortType sortType, string searchText, Func<T, bool> isDownloaded) where T : SceneItemModel {
+            IEnumerable<T> found = scenes.Where(s => (styleId == 0 || s.style_id == styleId.ToString())
+                && (cacheType == CacheType.All || isDownloaded(s) == (cacheType == CacheType.Cached))
+                && s.name.Contains(searchText ?? string.Empty));
+            if(sortType == SortType.Popularity)
+                return found.OrderByDescending(s => int.Parse(s.use_num)).ToList();
+            if(sortType == SortType.AreaSize)
+                return found.OrderByDescending(s => float.Parse(s.area)).ToList();
+            return found.OrderByDescending(s => s.add_time).ToList();
+        }
+        #endregion
+
         #region 全景
         /// <summary>
         /// 账号的全景，按空间、风格（"0" 为全部）与名称筛选；失败时为空列表

@@ -15,6 +15,8 @@ namespace com.sytelor {
         public List<RoomTypeItemModel> room_type = new List<RoomTypeItemModel>();
         public List<StyleTypeItemModel> style_type = new List<StyleTypeItemModel>();
         public List<HouseTypeItemModel> house_type = new List<HouseTypeItemModel>();
+        public List<RoomSceneItemModel> room_scene = new List<RoomSceneItemModel>();
+        public List<HouseSceneItemModel> house_scene = new List<HouseSceneItemModel>();
         public CompanyInfoResponseModel company_info = new CompanyInfoResponseModel();
         public List<CompanyResourceCategoryItemModel> company_resource_category = new List<CompanyResourceCategoryItemModel>();
         public List<CompanyResourceCategoryItemModel> company_resource = new List<CompanyResourceCategoryItemModel>();
