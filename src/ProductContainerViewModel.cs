@@ -245,8 +245,8 @@ public class ProductContainerViewModel : MonoBehaviour
                 return;
             }
 
-            // Reuses the current _productDataList count and cells; the favourites list received
-            // here is not stored.
+            // The favourite tiles become the grid's data, each with its name, id and picture.
+            _productDataList = productList.ConvertAll(p => new SeamItemModel { id = p.goods_commonid, name = p.goods_name, product_image = p.goods_image });
             _ProductList.SetItemInfo(_productDataList.Count, ProductInfo, _ClickProduct, _AddProductComponent, false);
             _ProductList.RestListTrans();
         });

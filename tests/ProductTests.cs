@@ -1,0 +1,169 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+public class ProductTests
+{
+    static App Centre(string account = "demo", string password = "demo123")
+    {
+        var app = new App();
+        app.LogIn(account, password);
+        app.Do("click Buttons/Product", "wait 1");
+        return app;
+    }
+
+    /// <summary>Opens ProductDetails on a synced product as a room's product list does, with Home as the
+    /// way back (the room's view belongs to another issue).</summary>
+    static App Details(string id)
+    {
+        var app = new App();
+        app.LogIn();
+        var device = typeof(App).GetField("_device", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app);
+        var scripts = AssemblyLoadContext.GetLoadContext(device.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Assembly-CSharp");
+        var show = scripts.GetType("ViewManager").GetMethod("ShowView");
+        Func<string, object> open = name => show.Invoke(null, new[] { Enum.Parse(scripts.GetType("ViewName"), name), Activator.CreateInstance(show.GetParameters()[1].ParameterType) });
+        dynamic cache = scripts.GetType("com.sytelor.ModelManager").GetProperty("Cache").GetValue(null);
+        dynamic product = null;
+        foreach (dynamic g in cache.goods) if (g.goods_commonid == id) product = g;
+        dynamic view = open("ProductDetails");
+        dynamic details = view.GetComponent(scripts.GetType("ProductDetailsViewModel"));
+        details.SetProductInfo(product, 1f, (Action)(() => open("HomeView")));
+        app.Do("wait 1");
+        return app;
+    }
+
+    [Fact]
+    public void AllProductsAreListed()
+    {
+        using var app = Centre();
+        string screen = app.Show();
+        Assert.Contains("Title \"全部\"", screen);
+        foreach (var name in new[] { "象牙白", "银灰", "深咖", "亮黑 Black" }) Assert.Contains("Name \"" + name + "\"", screen);
+    }
+
+    [Fact]
+    public void ACategoryShowsItsProducts()
+    {
+        using var app = Centre();
+        string screen = app.Do("click Scroll/List/1", "wait 0.5", "show");
+        Assert.Contains("深咖", screen);
+        Assert.DoesNotContain("象牙白", screen);
+    }
+
+    [Fact]
+    public void SearchMatchesNamesIgnoringCase()
+    {
+        using var app = Centre();
+        string screen = app.Do("type Search bLACK", "show");
+        Assert.Contains("亮黑 Black", screen);
+        Assert.DoesNotContain("深咖", screen);
+        Assert.DoesNotContain("Name \"", app.Do("type Search 无此产品", "show"));
+    }
+
+    [Fact]
+    public void FavouritesShowTheAccountsFavouriteProducts()
+    {
+        using var app = Centre();
+        string screen = app.Do("click Favorite", "show");
+        Assert.Contains("Star [sprite Icon_FullStart]", screen);
+        Assert.Contains("Name \"雪山白 800\"", screen);
+        Assert.Contains("Name \"月光米黄 300\"", screen);
+        Assert.DoesNotContain("象牙白", screen);
+    }
+
+    [Fact]
+    public void NoFavouritesShowsTheNoDataToast()
+    {
+        using var app = Centre("T100001", "123456");
+        Assert.Contains("没有数据！请到后台查看数据。", app.Do("click Favorite", "show"));
+    }
+
+    [Fact]
+    public void AProductOpensLargeWithItsDescriptionAndCloses()
+    {
+        using var app = Centre();
+        string screen = app.Do("click Products/List/2", "wait 0.4", "show");
+        Assert.Contains("Prompt \"高清图加载成功！\"", screen);
+        Assert.Contains("Label \"防水填缝剂，适合仿古砖。\"", screen);
+        Assert.DoesNotContain("FullScreenBigImageView", app.Do("click FullScreenBigImageView(Clone)/Back", "wait 1", "show"));
+    }
+
+    [Fact]
+    public void BackLeavesTheProductCentreForHome()
+    {
+        using var app = Centre();
+        string screen = app.Do("click ProductContainerView(Clone)/Back", "wait 1", "show");
+        Assert.Contains("HomeView(Clone)", screen);
+        Assert.DoesNotContain("ProductContainerView", screen);
+    }
+
+    [Fact]
+    public void DetailsShowTheProductAndGoBack()
+    {
+        using var app = Details("101");
+        string screen = app.Show();
+        foreach (var text in new[] { "雪山白 800", "白色大理石", "800×800mm", "地砖", "¥199/㎡", "已收藏", "象牙白", "银灰" }) Assert.Contains("\"" + text + "\"", screen);
+        Assert.Contains("Image [texture 512x512]", screen);
+        Assert.Contains("Effects\n", screen.Replace("\r", ""));
+        Assert.DoesNotContain("ProductDetails", app.Do("click ProductDetails(Clone)/Back", "wait 0.5", "show"));
+    }
+
+    [Fact]
+    public void FavouritingAddsToTheFavourites()
+    {
+        using var app = Details("102");
+        Assert.Contains("Favorite [sprite Icon_FullStart]", app.Do("click Favorite", "wait 0.5", "show"));
+        app.Do("click ProductDetails(Clone)/Back", "click Buttons/Product", "wait 1");
+        Assert.Contains("古堡灰 600", app.Do("click Favorite", "show"));
+    }
+
+    [Fact]
+    public void UnfavouritingRemovesFromTheFavourites()
+    {
+        using var app = Details("101");
+        Assert.Contains("Label \"收藏\"", app.Do("click ProductDetails(Clone)/Favorite", "wait 0.5", "show"));
+        app.Do("click ProductDetails(Clone)/Back", "click Buttons/Product", "wait 1");
+        Assert.DoesNotContain("雪山白 800", app.Do("click Favorite", "show"));
+    }
+
+    [Fact]
+    public void TheShopLinkOpensTheProductsAddress()
+    {
+        using var app = Details("101");
+        Assert.Contains("OpenURL /files/shop.html?id=101", app.Do("click IntoShop"));
+    }
+
+    [Fact]
+    public void ThePictureOpensFullScreen()
+    {
+        using var app = Details("101");
+        Assert.Contains("Prompt \"高清图加载成功！\"", app.Do("click ImagePanel/Image", "wait 0.4", "show"));
+    }
+
+    [Fact]
+    public void APictureTooLargeKeepsTheShownOne()
+    {
+        using var app = Details("106");
+        string screen = app.Do("click ImagePanel/Image", "wait 0.4", "show");
+        Assert.Contains("Prompt \"原图太大，无法加载！\"", screen);
+        Assert.Contains("Scroll\n      Image [texture 512x512]", screen.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void EffectPicturesOpenLargeAndClose()
+    {
+        using var app = Details("101");
+        string screen = app.Do("click Effects/1", "wait 0.5", "show");
+        Assert.Equal(3, screen.Split("[texture 1024x768]").Length - 1 - 3);
+        Assert.DoesNotContain("Gallery", app.Do("click Gallery/Panel/1", "show"));
+    }
+
+    [Fact]
+    public void GoToPavingLeavesTheDetails()
+    {
+        using var app = Details("101");
+        Assert.DoesNotContain("ProductDetails(Clone)", app.Do("click GotoPave", "show"));
+    }
+}
