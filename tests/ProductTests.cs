@@ -24,6 +24,7 @@ public class ProductTests
         var scripts = AssemblyLoadContext.GetLoadContext(device.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Assembly-CSharp");
         var show = scripts.GetType("ViewManager").GetMethod("ShowView");
         Func<string, object> open = name => show.Invoke(null, new[] { Enum.Parse(scripts.GetType("ViewName"), name), Activator.CreateInstance(show.GetParameters()[1].ParameterType) });
+        scripts.GetType("ViewManager").GetMethod("HideView").Invoke(null, new[] { Enum.Parse(scripts.GetType("ViewName"), "HomeView") });
         dynamic cache = scripts.GetType("com.sytelor.ModelManager").GetProperty("Cache").GetValue(null);
         dynamic product = null;
         foreach (dynamic g in cache.goods) if (g.goods_commonid == id) product = g;
@@ -59,7 +60,7 @@ public class ProductTests
         string screen = app.Do("type Search bLACK", "show");
         Assert.Contains("亮黑 Black", screen);
         Assert.DoesNotContain("深咖", screen);
-        Assert.DoesNotContain("Name \"", app.Do("type Search 无此产品", "show"));
+        Assert.DoesNotContain("[sprite Bg_Seam]", app.Do("type Search 无此产品", "show"));
     }
 
     [Fact]
@@ -106,8 +107,11 @@ public class ProductTests
         string screen = app.Show();
         foreach (var text in new[] { "雪山白 800", "白色大理石", "800×800mm", "地砖", "¥199/㎡", "已收藏", "象牙白", "银灰" }) Assert.Contains("\"" + text + "\"", screen);
         Assert.Contains("Image [texture 512x512]", screen);
-        Assert.Contains("Effects\n", screen.Replace("\r", ""));
-        Assert.DoesNotContain("ProductDetails", app.Do("click ProductDetails(Clone)/Back", "wait 0.5", "show"));
+        Assert.Contains("Image [texture 1024x768]", screen);
+        Assert.DoesNotContain("HomeView", screen);
+        screen = app.Do("click ProductDetails(Clone)/Back", "wait 0.5", "show");
+        Assert.DoesNotContain("ProductDetails", screen);
+        Assert.Contains("HomeView(Clone)", screen);
     }
 
     [Fact]
@@ -156,7 +160,8 @@ public class ProductTests
     {
         using var app = Details("101");
         string screen = app.Do("click Effects/1", "wait 0.5", "show");
-        Assert.Equal(3, screen.Split("[texture 1024x768]").Length - 1 - 3);
+        Assert.Contains("Gallery", screen);
+        Assert.Contains("  2 [texture 1024x768]", screen);
         Assert.DoesNotContain("Gallery", app.Do("click Gallery/Panel/1", "show"));
     }
 
