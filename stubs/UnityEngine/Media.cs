@@ -112,7 +112,9 @@ namespace UnityEngine
         {
             content.Add(new ByteArrayContent(contents), fieldName, fileName ?? fieldName);
         }
-        public Dictionary<string, string> headers { get; } = new Dictionary<string, string>();
+        /// <summary>A new dictionary each time, as in Unity: the form's Content-Type with its boundary.</summary>
+        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", content.Headers.ContentType.ToString() } }; } }
+        public byte[] data { get { return content.ReadAsByteArrayAsync().Result; } }
     }
 
     /// <summary>Unity's WWW: the request runs in the background and counts as done from the next frame on.</summary>
@@ -258,5 +260,22 @@ namespace UnityEngine
             hit = new RaycastHit { collider = Pointed, point = Pointed.transform.position };
             return true;
         }
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>An asset bundle as the stand-in keeps one: a prefab file of the DESIGN.md form.</summary>
+    public sealed class AssetBundle : Object
+    {
+        GameObject _main;
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!System.IO.File.Exists(path)) return null;
+            return new AssetBundle { _main = Serializer.LoadPrefab(path), name = System.IO.Path.GetFileName(path) };
+        }
+        public Object mainAsset { get { return _main; } }
+        public T[] LoadAllAssets<T>() where T : Object { return _main is T main ? new[] { main } : new T[0]; }
+        public void Unload(bool unloadAllLoadedObjects) { _main = null; }
     }
 }

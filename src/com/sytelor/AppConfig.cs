@@ -2,10 +2,26 @@ using UnityEngine;
 
 namespace com.sytelor {
     /// <summary>
-    /// 全局设置：房间的根与铺贴、相机的开关
+    /// 应用配置与场景根节点
     /// </summary>
     public static class AppConfig {
-        public static Transform RoomRoot;
+        private static Transform _roomRoot;
+
+        /// <summary>
+        /// 打开的房间都放在这个节点下；二维页面盖住房间时把它隐藏
+        /// </summary>
+        public static Transform RoomRoot {
+            get {
+                if(_roomRoot == null) {
+                    _roomRoot = new GameObject("RoomRoot").transform;
+                    GameObject camera = new GameObject("Main Camera");
+                    camera.AddComponent<Camera>();
+                    camera.AddComponent<MouseOrbitZoom>();
+                    camera.transform.parent = _roomRoot;
+                }
+                return _roomRoot;
+            }
+        }
 
         /// <summary>
         /// 拖动区域时平移瓷砖（相机不动）

@@ -147,4 +147,8 @@ namespace com.sytelor {
 
     public class PanoramaDeleteResponseModel : ResponseModel {
     }
+
+    public class PanoramaAddResponseModel : ResponseModel {
+        public PanoramaItemModel item;
+    }
 }
