@@ -112,9 +112,7 @@ namespace UnityEngine
         {
             content.Add(new ByteArrayContent(contents), fieldName, fileName ?? fieldName);
         }
-        /// <summary>A new dictionary each time, as in Unity: the form's Content-Type with its boundary.</summary>
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", content.Headers.ContentType.ToString() } }; } }
-        public byte[] data { get { return content.ReadAsByteArrayAsync().Result; } }
+        public Dictionary<string, string> headers { get; } = new Dictionary<string, string>();
     }
 
     /// <summary>Unity's WWW: the request runs in the background and counts as done from the next frame on.</summary>

@@ -41,25 +41,6 @@ namespace com.sytelor {
         }
 
         /// <summary>
-        /// 表单上传（带文件），完成前报告进度 0～1
-        /// </summary>
-        public void Post<T>(string path, WWWForm form, Action<float> onProgress, Action<KeyValuePair<bool, T>> callback) where T : ResponseModel, new() {
-            Dictionary<string, string> headers = _Headers();
-            headers["Content-Type"] = form.headers["Content-Type"];
-            WWW www = new WWW(GetUrl(path), form.data, headers);
-            StartCoroutine(_Progress(www, onProgress));
-            StartCoroutine(_Request(www, callback));
-        }
-
-        private IEnumerator _Progress(WWW www, Action<float> onProgress) {
-            while(!www.isDone) {
-                onProgress(www.progress);
-                yield return null;
-            }
-            onProgress(1f);
-        }
-
-        /// <summary>
         /// 图片：有本地缓存时读缓存，否则下载并存入缓存；没有路径时回调 null，下载失败时是 8x8 的错误图
         /// </summary>
         public void GetTexture(string path, Action<Texture2D> callback) {

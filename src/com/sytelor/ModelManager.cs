@@ -196,35 +196,6 @@ namespace com.sytelor {
                     && p.name.Contains((searchText ?? string.Empty).Trim())));
             });
         }
-
-        /// <summary>
-        /// 账号的全景少于它的仓位数
-        /// </summary>
-        public static void IsAllowCreatePanorama(Action<bool> callback) {
-            HttpUtility.Instance.Get<PanoramaResponseModel>("api/panorama", result => {
-                callback(result.Key && result.Value.list.Count < int.Parse(result.Value.panorama_count));
-            });
-        }
-
-        public static void GetDefaultPanoramaTitle(Action<string> callback) {
-            callback("全景" + DateTime.Now.ToString("yyyyMMddHHmm"));
-        }
-
-        /// <summary>
-        /// 拍下房间，连同铺的产品与砖缝上传为全景；失败时回调 null
-        /// </summary>
-        public static void OnGeneratePanorama(string title, Action<Texture2D> onPreview, Action<float> onProgress, Action<PanoramaItemModel> onFinished) {
-            ScreenshotUtility.CaptureScreenWithoutUI(image => {
-                onPreview(image);
-                List<RoomSceneSchemeModel> schemes = RoomSceneInfo.Read().List;
-                WWWForm form = new WWWForm();
-                form.AddBinaryData("image", image.EncodeToPNG(), "panorama.png", "image/png");
-                form.AddField("name", title);
-                form.AddField("goods_commonids", string.Join(",", schemes.SelectMany(s => s.ProductList).Select(p => p.goods_commonid).Distinct().ToArray()));
-                form.AddField("seam_ids", string.Join(",", schemes.Where(s => s.GapModel != null).Select(s => s.GapModel.id).Distinct().ToArray()));
-                HttpUtility.Instance.Post<PanoramaAddResponseModel>("api/panorama", form, onProgress, result => onFinished(result.Key ? result.Value.item : null));
-            }, false);
-        }
         #endregion
     }
 }

@@ -147,8 +147,4 @@ namespace com.sytelor {
 
     public class PanoramaDeleteResponseModel : ResponseModel {
     }
-
-    public class PanoramaAddResponseModel : ResponseModel {
-        public PanoramaItemModel item;
-    }
 }
