@@ -516,8 +516,7 @@ public class SceneImage : ItemInfo
         for (int i = 0, m = SceneViewModel.Instance._SceneItemList.Count; i < m; i++)
         {
             var roomModel = SceneViewModel.Instance._SceneItemList[i];
-            // An item with neither model set would throw here, because the house branch is taken
-            // whenever the room model is null.
+            // An item with neither model set (a spare item of the list) is skipped.
             if (roomModel._roomSceneItemModel != null)
             {
                 if (roomModel._roomSceneItemModel.HasUpdate())
@@ -525,7 +524,7 @@ public class SceneImage : ItemInfo
                     roomModel._updateTag.SetActive(true);
                 }
             }
-            else
+            else if (roomModel._houseSceneItemModel != null)
             {
                 roomModel._houseSceneItemModel.HasUpdate(update =>
                 {

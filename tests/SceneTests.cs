@@ -1,0 +1,133 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class SceneTests
+{
+    static App Scenes()
+    {
+        var app = new App();
+        app.LogIn();
+        app.Do("click Buttons/Interaction", "wait 1");
+        return app;
+    }
+
+    // The names of the listed scenes, in list order.
+    static string Names(App app)
+    {
+        return string.Join(" ", Regex.Matches(app.Show(), @"\n {8}Item\d[^\n]*\n(?: {10}[^\n]*\n)*? {10}Name ""([^""]*)""")
+            .Select(m => m.Groups[1].Value));
+    }
+
+    static void Download(App app, string item)
+    {
+        app.Do("click " + item, "wait 1");
+    }
+
+    [Fact]
+    public void RoomScenesAreListedNewestFirstWithTheirTags()
+    {
+        using var app = Scenes();
+        Assert.Equal("简约卧室 欧式卧室 现代客厅", Names(app));
+        Assert.Matches(@"Item2[^\n]*\n(?: {10}[^\n]*\n)*? {12}720Tag \[sprite Icon_720\]\n", app.Show());
+        Assert.Contains("StateBtn [sprite Icon_Download]", app.Show());
+    }
+
+    [Fact]
+    public void HouseTabListsTheFloorPlans()
+    {
+        using var app = Scenes();
+        app.Do("click House", "wait 1");
+        Assert.Equal("滨江花园", Names(app));
+    }
+
+    [Fact]
+    public void SearchKeepsTheMatchingScenesAndClearShowsAllAgain()
+    {
+        using var app = Scenes();
+        app.Do("type Search 欧式", "wait 0.5");
+        Assert.Equal("欧式卧室", Names(app));
+        app.Do("click Search/Clear", "wait 0.5");
+        Assert.Equal("简约卧室 欧式卧室 现代客厅", Names(app));
+    }
+
+    [Fact]
+    public void SpaceAndStyleFiltersCombine()
+    {
+        using var app = Scenes();
+        app.Do("click OpenMenu", "wait 0.5", "click StyleTable/SceneType(Clone)#2", "wait 0.5");
+        Assert.Equal("简约卧室 现代客厅", Names(app));
+        app.Do("click SpaceTable/SceneType(Clone)#2", "wait 0.5");
+        Assert.Equal("现代客厅", Names(app));
+    }
+
+    [Fact]
+    public void DownloadFilterSplitsDownloadedFromTheRest()
+    {
+        using var app = Scenes();
+        Download(app, "Item1");
+        app.Do("click OpenMenu", "wait 0.5", "click HadDownload", "wait 0.5");
+        Assert.Equal("欧式卧室", Names(app));
+        app.Do("click NoDownload", "wait 0.5");
+        Assert.Equal("简约卧室 现代客厅", Names(app));
+    }
+
+    [Fact]
+    public void SortByPopularityAndByArea()
+    {
+        using var app = Scenes();
+        app.Do("click OpenMenu", "wait 0.5", "click Popularity", "wait 0.5");
+        Assert.Equal("简约卧室 现代客厅 欧式卧室", Names(app));
+        app.Do("click AreaSize", "wait 0.5");
+        Assert.Equal("现代客厅 欧式卧室 简约卧室", Names(app));
+    }
+
+    [Fact]
+    public void ANewerVersionOnTheServerAsksForAnUpdate()
+    {
+        using var app = Scenes();
+        Download(app, "Item2");
+        Assert.Contains("StateBtn [sprite Icon_Open]", app.Show());
+        File.WriteAllText(Path.Combine(app.DataFolder, "scene", "room_1.prefab.json.version"), "2");
+        app.Do("click OpenMenu", "wait 0.5", "click Newest", "wait 0.5");
+        Assert.Contains("StateBtn [sprite Icon_Update]", app.Show());
+        Download(app, "Item2");
+        Assert.DoesNotContain("Icon_Update", app.Show());
+    }
+
+    [Fact]
+    public void OpeningADownloadedRoomShowsTheRoomView()
+    {
+        using var app = Scenes();
+        Download(app, "Item0");
+        app.Do("click Item0", "wait 1");
+        string screen = app.Show();
+        Assert.Contains("InteractionView(Clone)", screen);
+        Assert.DoesNotContain("SceneView", screen);
+    }
+
+    [Fact]
+    public void FloorPlanHotspotOpensItsRoom()
+    {
+        using var app = Scenes();
+        app.Do("click House", "wait 1");
+        Download(app, "Item0");
+        app.Do("click Item0", "wait 1.5");
+        Assert.Contains("HouseName \"滨江花园\"", app.Show());
+        app.Do("click HotSpots/R1", "wait 1");
+        Assert.Contains("InteractionView(Clone)", app.Show());
+        Assert.True(File.Exists(Path.Combine(app.DataFolder, "scene", "room_1.prefab.json")));
+    }
+
+    [Fact]
+    public void LongPressInTheDownloadedListDeletesAScene()
+    {
+        using var app = Scenes();
+        Download(app, "Item1");
+        app.Do("click OpenMenu", "wait 0.5", "click HadDownload", "wait 0.5", "click CloseMenu1", "wait 0.5");
+        app.Do("hold Item0", "click Item0/Delete", "wait 0.5");
+        Assert.Equal("", Names(app));
+        Assert.False(File.Exists(Path.Combine(app.DataFolder, "scene", "room_2.prefab.json")));
+    }
+}
