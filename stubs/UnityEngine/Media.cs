@@ -136,7 +136,9 @@ namespace UnityEngine
                 {
                     if (url.StartsWith("file://"))
                     {
-                        _bytes = File.ReadAllBytes(new Uri(url).LocalPath);
+                        string path = Uri.UnescapeDataString(url.Substring("file://".Length));
+                        while (path.StartsWith("//")) path = path.Substring(1);
+                        _bytes = File.ReadAllBytes(path);
                         return;
                     }
                     var request = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, url) { Content = post };
