@@ -41,6 +41,14 @@ namespace com.sytelor {
         }
 
         /// <summary>
+        /// 表单上传（如全景图片）
+        /// </summary>
+        public void Post<T>(string path, WWWForm form, Action<KeyValuePair<bool, T>> callback) where T : ResponseModel, new() {
+            form.headers["Authorization"] = "Bearer " + LoginInfo.Read().Token;
+            StartCoroutine(_Request(new WWW(GetUrl(path), form), callback));
+        }
+
+        /// <summary>
         /// 图片：有本地缓存时读缓存，否则下载并存入缓存；没有路径时回调 null，下载失败时是 8x8 的错误图
         /// </summary>
         public void GetTexture(string path, Action<Texture2D> callback) {

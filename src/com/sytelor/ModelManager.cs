@@ -196,6 +196,43 @@ namespace com.sytelor {
                     && p.name.Contains((searchText ?? string.Empty).Trim())));
             });
         }
+
+        /// <summary>
+        /// 账号的全景数量还没到仓位数时可以再生成
+        /// </summary>
+        public static void IsAllowCreatePanorama(Action<bool> callback) {
+            HttpUtility.Instance.Get<PanoramaResponseModel>("api/panorama", result => {
+                callback(result.Key && result.Value.list.Count < int.Parse(result.Value.panorama_count));
+            });
+        }
+
+        /// <summary>
+        /// 默认的全景名称：当前房间的名称加日期
+        /// </summary>
+        public static void GetDefaultPanoramaTitle(Action<string> callback) {
+            RoomSceneItemModel room = RoomSceneItemModel.Current;
+            callback((room == null ? string.Empty : room.name + " ") + DateTime.Now.ToString("yyyy-MM-dd"));
+        }
+
+        /// <summary>
+        /// 生成当前房间的 720 全景并上传：先给预览图，进度 0～1，完成时给全景，失败时给 null
+        /// </summary>
+        public static void OnGeneratePanorama(string title, Action<Texture2D> onPreview, Action<float> onProgress, Action<PanoramaItemModel> onFinished) {
+            RoomSceneItemModel room = RoomSceneItemModel.Current;
+            ScreenshotUtility.CaptureScreenWithoutUI(onPreview, false);
+            onProgress(0.5f);
+            var form = new WWWForm();
+            form.AddField("name", title);
+            form.AddField("room_scene_id", room == null ? string.Empty : room.id);
+            form.AddField("room_type_id", room == null ? "0" : room.room_type_id);
+            form.AddField("style_id", room == null ? "0" : room.style_id);
+            form.AddField("is_vr", room != null && room.is_pano ? "1" : "0");
+            form.AddBinaryData("image", new Texture2D(2048, 1024).EncodeToPNG(), "panorama.png", "image/png");
+            HttpUtility.Instance.Post<PanoramaAddResponseModel>("api/panorama", form, result => {
+                onProgress(1f);
+                onFinished(result.Key ? result.Value.item : null);
+            });
+        }
         #endregion
     }
 }

@@ -145,6 +145,10 @@ namespace com.sytelor {
         public List<PanoramaItemModel> list = new List<PanoramaItemModel>();
     }
 
+    public class PanoramaAddResponseModel : ResponseModel {
+        public PanoramaItemModel item;
+    }
+
     public class PanoramaDeleteResponseModel : ResponseModel {
     }
 }

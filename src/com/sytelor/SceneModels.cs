@@ -161,6 +161,11 @@ namespace com.sytelor {
         /// </summary>
         private static GameObject _openedRoom;
 
+        /// <summary>
+        /// 当前打开的房间场景，没有时为 null
+        /// </summary>
+        public static RoomSceneItemModel Current { get; private set; }
+
         public bool HasUpdate() {
             return Outdated();
         }
@@ -175,6 +180,7 @@ namespace com.sytelor {
         public void Open(Action<bool> callback) {
             _CloseOpened();
             _openedRoom = Instantiate(AppConfig.RoomRoot);
+            Current = this;
             AppConfig.RoomRoot.gameObject.SetActive(true);
             AddUsage();
             callback(_openedRoom != null);
@@ -189,6 +195,7 @@ namespace com.sytelor {
             if(_openedRoom != null)
                 UnityEngine.Object.Destroy(_openedRoom);
             _openedRoom = null;
+            Current = null;
         }
     }
 
