@@ -8,7 +8,7 @@ public class BtnsMenuGroup : MonoBehaviour
 
     //砖缝宽度面板
     [SerializeField]
-    private TweenPosition _brickGapTween;
+    private TweenAlpha _brickGapTween;
 
     void Awake()
     {

@@ -1,15 +1,12 @@
 using UnityEngine;
 
-//设置面板（亮度），点背景关闭
+//设置：区域开关与亮度，在区域开关面板里；它关上时手机上隐藏父物体，iPad 上隐藏它自己
 public class SettingPanel : MonoBehaviour
 {
     public static SettingPanel _Instance;
 
     [SerializeField]
-    private GameObject _panel;
-
-    [SerializeField]
-    private GameObject _close;
+    private GameObject _areaSwitch;
 
     void Awake()
     {
@@ -21,16 +18,9 @@ public class SettingPanel : MonoBehaviour
         _Instance = null;
     }
 
-    void Start()
-    {
-        UIEventListener.Get(_close).onClick += (g) =>
-        {
-            _panel.SetActive(false);
-        };
-    }
-
     public void OpenSetting()
     {
-        _panel.SetActive(true);
+        _areaSwitch.transform.parent.gameObject.SetActive(true);
+        _areaSwitch.SetActive(true);
     }
 }

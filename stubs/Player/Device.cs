@@ -1,6 +1,6 @@
 // Stand-in for the Unity player and the device it runs on (not the engine itself): it loads
 // Assembly-CSharp, sets the screen and platform, calls every [RuntimeInitializeOnLoadMethod], runs
-// frames and carries out typed commands (click, type, drag, hold, point, wait, show, quit), each
+// frames and carries out typed commands (click, type, drag, hold, pinch, point, wait, show, quit), each
 // naming an object by the end of its path.
 using System;
 using System.Collections.Generic;
@@ -68,6 +68,10 @@ public class Device
                     Drag(Target(parts[0], true), new Vector2(Number(parts[1]), Number(parts[2])));
                     break;
                 case "hold": Hold(Target(rest, true)); break;
+                case "pinch":
+                    var pinch = rest.Split(' ');
+                    Pinch(Target(pinch[0], true), Number(pinch[1]));
+                    break;
                 case "point":
                     Physics.Pointed = Target(rest, false).GetComponent<Collider>();
                     Output("pointing at " + PathOf(Physics.Pointed.gameObject));
@@ -151,6 +155,7 @@ public class Device
     static void Press(GameObject go)
     {
         PointerAt(go);
+        UICamera.hoveredObject = go;
         go.SendMessage("OnPress", true);
         if (UICamera.selectedObject != go) UICamera.selectedObject = go;
     }
@@ -174,11 +179,25 @@ public class Device
             Vector2 step = delta / steps;
             Input.mousePosition += (Vector3)step;
             UICamera.currentTouch = new UICamera.MouseOrTouch { delta = step };
+            Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = Input.mousePosition, deltaPosition = step } };
             go.SendMessage("OnDrag", step);
             Frames(1);
         }
+        Input.touches = new Touch[0];
         go.SendMessage("OnDragEnd");
         go.SendMessage("OnPress", false);
+        Frames(1);
+    }
+
+    /// <summary>Two fingers on the object spread apart (factor above 1) or close in, over five frames,
+    /// as Lean Touch reports it.</summary>
+    static void Pinch(GameObject go, float factor)
+    {
+        PointerAt(go);
+        UICamera.hoveredObject = go;
+        Lean.Touch.LeanTouch.PinchScale = Mathf.Pow(factor, 0.2f);
+        Frames(5);
+        Lean.Touch.LeanTouch.PinchScale = 1f;
         Frames(1);
     }
 
@@ -196,8 +215,15 @@ public class Device
     void Show()
     {
         Output("screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? ", full screen" : ""));
+        var eye = Camera.main;
+        if (eye != null) Output("3-D camera at " + Round(eye.transform.position) + ", turned " + Round(eye.transform.eulerAngles));
         foreach (var root in Host.SceneRoots.Where(g => g.activeInHierarchy && g.name == "UI Root"))
             Show(root, 0);
+    }
+
+    static string Round(Vector3 v)
+    {
+        return string.Join(",", new[] { v.x, v.y, v.z }.Select(f => f.ToString("0", CultureInfo.InvariantCulture)));
     }
 
     void Show(GameObject go, int depth)

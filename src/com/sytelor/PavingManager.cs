@@ -70,7 +70,8 @@ namespace com.sytelor {
                 return;
             _Change(area, scheme => {
                 scheme.Pave = PavingTypeItem;
-                scheme.Products = new[] { ProductItem_Main, ProductItem_Red, ProductItem_Green, ProductItem_Blue };
+                int channels = PavingTypeItem == null ? 1 : int.Parse(PavingTypeItem.display_channel_number);
+                scheme.Products = new[] { ProductItem_Main, ProductItem_Red, ProductItem_Green, ProductItem_Blue }.Select((p, i) => i < channels ? p : null).ToArray();
                 scheme.GapModel = null;
                 if(scheme.ProductList.Count > 0)
                     scheme.ProductList[0].GetSeamList(seams => scheme.GapModel = seams.FirstOrDefault());
@@ -117,7 +118,7 @@ namespace com.sytelor {
             }
             material.SetVector("_Offset", scheme.Offset);
             material.SetFloat("_Rotation", scheme.Rotation);
-            Debug.Log("铺贴 " + area.name + "：" + (scheme.Pave == null ? "" : scheme.Pave.name) + " " + string.Join("/", scheme.Products.Select(p => p == null ? "" : p.goods_name).ToArray()) + " 偏移" + scheme.Offset + " 旋转" + scheme.Rotation);
+            Debug.Log("铺贴 " + area.name + "：" + (scheme.Pave == null ? "" : scheme.Pave.name) + " " + string.Join(" | ", scheme.Products.Select(p => p == null ? "-" : p.goods_name).ToArray()) + " 偏移" + scheme.Offset + " 旋转" + scheme.Rotation);
         }
     }
 }

@@ -94,7 +94,11 @@ public class UIProgressBar : UIWidgetContainer
     }
 }
 
-public class UISlider : UIProgressBar { }
+/// <summary>A drag along the slider moves its value by the drag's share of the slider's width (its collider's).</summary>
+public class UISlider : UIProgressBar
+{
+    void OnDrag(Vector2 delta) { value += delta.x / GetComponent<BoxCollider>().size.x; }
+}
 
 public class UIScrollBar : UISlider
 {
