@@ -1,7 +1,3 @@
-using System;
-using System.Linq;
-using System.Reflection;
-using System.Runtime.Loader;
 using Xunit;
 
 public class ProductTests
@@ -14,24 +10,11 @@ public class ProductTests
         return app;
     }
 
-    /// <summary>Opens ProductDetails on a synced product as a room's product list does, with Home as the
-    /// way back (the room's view belongs to another issue).</summary>
-    static App Details(string id)
+    /// <summary>Opens the details of product N of a room's product list.</summary>
+    static App Details(int n)
     {
-        var app = new App();
-        app.LogIn();
-        var device = typeof(App).GetField("_device", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app);
-        var scripts = AssemblyLoadContext.GetLoadContext(device.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Assembly-CSharp");
-        var show = scripts.GetType("ViewManager").GetMethod("ShowView");
-        Func<string, object> open = name => show.Invoke(null, new[] { Enum.Parse(scripts.GetType("ViewName"), name), Activator.CreateInstance(show.GetParameters()[1].ParameterType) });
-        scripts.GetType("ViewManager").GetMethod("HideView").Invoke(null, new[] { Enum.Parse(scripts.GetType("ViewName"), "HomeView") });
-        dynamic cache = scripts.GetType("com.sytelor.ModelManager").GetProperty("Cache").GetValue(null);
-        dynamic product = null;
-        foreach (dynamic g in cache.goods) if (g.goods_commonid == id) product = g;
-        dynamic view = open("ProductDetails");
-        dynamic details = view.GetComponent(scripts.GetType("ProductDetailsViewModel"));
-        details.SetProductInfo(product, 1f, (Action)(() => open("HomeView")));
-        app.Do("wait 1");
+        var app = RoomTests.Room();
+        app.Do("click List/" + n + "/Details", "wait 1");
         return app;
     }
 
@@ -103,53 +86,53 @@ public class ProductTests
     [Fact]
     public void DetailsShowTheProductAndGoBack()
     {
-        using var app = Details("101");
+        using var app = Details(0);
         string screen = app.Show();
         foreach (var text in new[] { "雪山白 800", "白色大理石", "800×800mm", "地砖", "¥199/㎡", "已收藏", "象牙白", "银灰" }) Assert.Contains("\"" + text + "\"", screen);
         Assert.Contains("Image [texture 512x512]", screen);
         Assert.Contains("Image [texture 1024x768]", screen);
-        Assert.DoesNotContain("HomeView", screen);
+        Assert.DoesNotContain("InteractionView", screen);
         screen = app.Do("click ProductDetails(Clone)/Back", "wait 0.5", "show");
         Assert.DoesNotContain("ProductDetails", screen);
-        Assert.Contains("HomeView(Clone)", screen);
+        Assert.Contains("InteractionView(Clone)", screen);
     }
 
     [Fact]
     public void FavouritingAddsToTheFavourites()
     {
-        using var app = Details("102");
+        using var app = Details(1);
         Assert.Contains("Favorite [sprite Icon_FullStart]", app.Do("click Favorite", "wait 0.5", "show"));
-        app.Do("click ProductDetails(Clone)/Back", "click Buttons/Product", "wait 1");
-        Assert.Contains("古堡灰 600", app.Do("click Favorite", "show"));
+        app.Do("click ProductDetails(Clone)/Back", "wait 0.5");
+        Assert.Contains("古堡灰 600", app.Do("click Products/Favorite", "show"));
     }
 
     [Fact]
     public void UnfavouritingRemovesFromTheFavourites()
     {
-        using var app = Details("101");
+        using var app = Details(0);
         Assert.Contains("Label \"收藏\"", app.Do("click ProductDetails(Clone)/Favorite", "wait 0.5", "show"));
-        app.Do("click ProductDetails(Clone)/Back", "click Buttons/Product", "wait 1");
-        Assert.DoesNotContain("雪山白 800", app.Do("click Favorite", "show"));
+        app.Do("click ProductDetails(Clone)/Back", "wait 0.5");
+        Assert.DoesNotContain("雪山白 800", app.Do("click Products/Favorite", "show"));
     }
 
     [Fact]
     public void TheShopLinkOpensTheProductsAddress()
     {
-        using var app = Details("101");
+        using var app = Details(0);
         Assert.Contains("OpenURL /files/shop.html?id=101", app.Do("click IntoShop"));
     }
 
     [Fact]
     public void ThePictureOpensFullScreen()
     {
-        using var app = Details("101");
+        using var app = Details(0);
         Assert.Contains("Prompt \"高清图加载成功！\"", app.Do("click ImagePanel/Image", "wait 0.4", "show"));
     }
 
     [Fact]
     public void APictureTooLargeKeepsTheShownOne()
     {
-        using var app = Details("106");
+        using var app = Details(5);
         string screen = app.Do("click ImagePanel/Image", "wait 0.4", "show");
         Assert.Contains("Prompt \"原图太大，无法加载！\"", screen);
         Assert.Contains("Scroll\n      Image [texture 512x512]", screen.Replace("\r", ""));
@@ -158,7 +141,7 @@ public class ProductTests
     [Fact]
     public void EffectPicturesOpenLargeAndClose()
     {
-        using var app = Details("101");
+        using var app = Details(0);
         string screen = app.Do("click Effects/1", "wait 0.5", "show");
         Assert.Contains("Gallery", screen);
         Assert.Contains("  2 [texture 1024x768]", screen);
@@ -168,7 +151,7 @@ public class ProductTests
     [Fact]
     public void GoToPavingLeavesTheDetails()
     {
-        using var app = Details("101");
+        using var app = Details(0);
         Assert.DoesNotContain("ProductDetails(Clone)", app.Do("click GotoPave", "show"));
     }
 }
