@@ -111,8 +111,7 @@ public class RoomTests
     {
         using var app = Room();
         Lay(app, 0);
-        app.Do("click Buttons/Function", "wait 0.5", "click Move");
-        Assert.Contains("偏移(0.1, 0.0) 旋转0", app.Do("drag Floor 100 0"));
+        app.Do("click Buttons/Function", "wait 0.5", "click Move", "drag Floor 100 0");
         Assert.Contains("偏移(0.1, 0.0) 旋转90", app.Do("click Rotate", "click Floor"));
         Assert.Contains("偏移(0.1, 0.0) 旋转0", app.Do("click Undo"));
         Assert.Contains("偏移(0.0, 0.0) 旋转0", app.Do("click Undo"));

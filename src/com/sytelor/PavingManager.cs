@@ -48,7 +48,7 @@ namespace com.sytelor {
                     if(AppConfig.IsEnableTileOffset) {
                         RoomSceneSchemeModel scheme = RoomSceneInfo.Get(area);
                         scheme.Offset += delta * 0.001f;
-                        _Apply(area, scheme);
+                        area.material.SetVector("_Offset", scheme.Offset);
                     }
                 };
             }
@@ -78,6 +78,9 @@ namespace com.sytelor {
             });
         }
 
+        /// <summary>
+        /// 调整面板关上：砖缝与缩放已随滑条写进材质，不记入撤销
+        /// </summary>
         public void OnAdjustEnded() {
         }
 
