@@ -82,14 +82,13 @@ public class FullShotImage : MonoBehaviour
 			}
 		});
 
-		// The download button is not reactivated here, so a recycled cell that hid it for another
-		// item keeps it hidden.
 		if (model.IsDownloaded ())
 		{
 			_noDownload.SetActive (false);
 		} else
 		{
 			_noDownload.SetActive (true);
+			_downloadBtn.SetActive (true);
 			_isDownloading = false;
 			_progressValue = 0;
 		}

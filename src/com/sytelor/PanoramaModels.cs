@@ -136,7 +136,9 @@ namespace com.sytelor {
         /// 删除下载到本地的全景图
         /// </summary>
         public static void DeleteLocal(string panoramaId) {
-            File.Delete(Path.Combine(_Folder, panoramaId + ".png"));
+            string file = Path.Combine(_Folder, panoramaId + ".png");
+            if(File.Exists(file))
+                File.Delete(file);
         }
     }
 
