@@ -167,7 +167,7 @@ public class RoomTests
         string screen = app.Do("click Buttons/VR", "wait 0.5", "show");
         Assert.Contains("IKnow \"我知道了\"", screen);
         Assert.Contains("InteractionView(Clone) [alpha 0.00]", screen);
-        screen = app.Do("wait 3.5", "click TriggleClose", "click CloseGroup/Close", "wait 0.5", "show");
+        screen = app.Do("wait 3.5", "click TriggleClose", "click CloseVR", "wait 0.5", "show");
         Assert.DoesNotContain("VRView", screen);
         Assert.Contains("InteractionView(Clone)\n", screen.Replace("\r", ""));
     }
