@@ -29,7 +29,7 @@ namespace com.sytelor {
         public event Action<Renderer> onAreaSettingEvent;
 
         /// <summary>
-        /// 新打开的房间：区域接上点按与拖动，之前房间的方案与改动作废
+        /// 新打开的房间：区域照当前亮度，接上点按与拖动，之前房间的方案与改动作废
         /// </summary>
         private void Update() {
             List<Renderer> areas = PavingAreaUtility.Areas.FindAll(a => a.GetComponent<UIEventListener>() == null);
@@ -38,6 +38,7 @@ namespace com.sytelor {
             RoomSceneInfo.Clear();
             Singleton<UndoCommandManager>.Instance.Clear();
             foreach(Renderer area in areas) {
+                area.material.SetFloat("_LightIntensity", ShaderUtility.GlobalLightIntensity);
                 UIEventListener listener = UIEventListener.Get(area.gameObject);
                 listener.onClick = g => _OnClickArea(area);
                 listener.onDragStart = g => {
