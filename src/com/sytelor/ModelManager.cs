@@ -227,6 +227,9 @@ namespace com.sytelor {
             form.AddField("room_type_id", room == null ? "0" : room.room_type_id);
             form.AddField("style_id", room == null ? "0" : room.style_id);
             form.AddField("is_vr", room != null && room.is_pano ? "1" : "0");
+            List<RoomSceneSchemeModel> laid = RoomSceneInfo.Read().List;
+            form.AddField("goods_commonids", string.Join(",", laid.SelectMany(s => s.ProductList).Select(g => g.goods_commonid).Distinct().ToArray()));
+            form.AddField("seam_ids", string.Join(",", laid.Where(s => s.GapModel != null).Select(s => s.GapModel.id).Distinct().ToArray()));
             form.AddBinaryData("image", new Texture2D(2048, 1024).EncodeToPNG(), "panorama.png", "image/png");
             HttpUtility.Instance.Post<PanoramaAddResponseModel>("api/panorama", form, result => {
                 onProgress(1f);
