@@ -130,4 +130,18 @@ public class SceneTests
         Assert.Equal("", Names(app));
         Assert.False(File.Exists(Path.Combine(app.DataFolder, "scene", "room_2.prefab.json")));
     }
+
+    [Fact]
+    public void LeavingARoomReturnsToTheListOrTheFloorPlan()
+    {
+        using var app = Scenes();
+        Download(app, "Item0");
+        app.Do("click Item0", "wait 1", "click InteractionView(Clone)/Buttons/Back", "wait 1");
+        Assert.Contains("UseTime \"31\"", app.Show());
+        Assert.Contains("InteractionView(Clone) [alpha 0.00]", app.Show());
+        app.Do("click House", "wait 1");
+        Download(app, "Item0");
+        app.Do("click Item0", "wait 1.5", "click HotSpots/R1", "wait 1.5", "click InteractionView(Clone)/Buttons/Back", "wait 1");
+        Assert.Contains("HouseName \"滨江花园\"", app.Show());
+    }
 }

@@ -160,7 +160,9 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone { get { return task.IsCompleted; } }
+        readonly int _startFrame = Time.frameCount;
+        /// <summary>As in Unity, never in the frame that made the request.</summary>
+        public bool isDone { get { return task.IsCompleted && Time.frameCount > _startFrame; } }
         public float progress { get { return isDone ? 1f : 0.5f; } }
         public string error { get; private set; }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
