@@ -83,11 +83,18 @@ public class GridListView : WrapContent
         float centerY = Vector3.Lerp(_Trans.InverseTransformPoint(corners[0]), _Trans.InverseTransformPoint(corners[2]), 0.5f).y;
         foreach (Transform t in _mChildren)
         {
-            float distance = t.localPosition.y - centerY;
-            if (Mathf.Abs(distance) <= poolHeight * 0.5f)
-                continue;
-            t.localPosition += new Vector3(0f, distance > 0 ? -poolHeight : poolHeight, 0f);
-            _SetItem(t);
+            // A jump (such as back to the top) moves a row by as many pool lengths as it takes. A row
+            // moves only to where there is data, so the list ends at its first and last rows.
+            float distance;
+            while (Mathf.Abs(distance = t.localPosition.y - centerY) > poolHeight * 0.5f)
+            {
+                Vector3 pos = t.localPosition + new Vector3(0f, distance > 0 ? -poolHeight : poolHeight, 0f);
+                int row = Mathf.RoundToInt(-pos.y / _ItemSize);
+                if (row < 0 || row * _columns >= _dataCount)
+                    break;
+                t.localPosition = pos;
+                _SetItem(t);
+            }
         }
     }
 }

@@ -29,7 +29,7 @@ public class SceneTests
     public void RoomScenesAreListedNewestFirstWithTheirTags()
     {
         using var app = Scenes();
-        Assert.Equal("简约卧室 欧式卧室 现代客厅", Names(app));
+        Assert.StartsWith("简约卧室 欧式卧室 现代客厅 样板间 42", Names(app));
         Assert.Matches(@"Item2[^\n]*\n(?: {10}[^\n]*\n)*? {12}720Tag \[sprite Icon_720\]\n", app.Show());
         Assert.Contains("StateBtn [sprite Icon_Download]", app.Show());
     }
@@ -49,7 +49,7 @@ public class SceneTests
         app.Do("type Search 欧式", "wait 0.5");
         Assert.Equal("欧式卧室", Names(app));
         app.Do("click Search/Clear", "wait 0.5");
-        Assert.Equal("简约卧室 欧式卧室 现代客厅", Names(app));
+        Assert.StartsWith("简约卧室 欧式卧室 现代客厅 样板间 42", Names(app));
     }
 
     [Fact]
@@ -70,7 +70,7 @@ public class SceneTests
         app.Do("click OpenMenu", "wait 0.5", "click HadDownload", "wait 0.5");
         Assert.Equal("欧式卧室", Names(app));
         app.Do("click NoDownload", "wait 0.5");
-        Assert.Equal("简约卧室 现代客厅", Names(app));
+        Assert.StartsWith("简约卧室 现代客厅 样板间 42", Names(app));
     }
 
     [Fact]
@@ -78,9 +78,9 @@ public class SceneTests
     {
         using var app = Scenes();
         app.Do("click OpenMenu", "wait 0.5", "click Popularity", "wait 0.5");
-        Assert.Equal("简约卧室 现代客厅 欧式卧室", Names(app));
+        Assert.StartsWith("简约卧室 现代客厅 欧式卧室 样板间", Names(app));
         app.Do("click AreaSize", "wait 0.5");
-        Assert.Equal("现代客厅 欧式卧室 简约卧室", Names(app));
+        Assert.StartsWith("现代客厅 欧式卧室 简约卧室 样板间", Names(app));
     }
 
     [Fact]
@@ -89,7 +89,7 @@ public class SceneTests
         using var app = Scenes();
         Download(app, "Item2");
         Assert.Contains("StateBtn [sprite Icon_Open]", app.Show());
-        File.WriteAllText(Path.Combine(app.DataFolder, "scene", "room_1.prefab.json.version"), "2");
+        File.WriteAllText(Path.Combine(app.DataFolder, "scene", "RoomSceneItemModel_1.version"), "2");
         app.Do("click OpenMenu", "wait 0.5", "click Newest", "wait 0.5");
         Assert.Contains("StateBtn [sprite Icon_Update]", app.Show());
         Download(app, "Item2");
@@ -117,7 +117,7 @@ public class SceneTests
         Assert.Contains("HouseName \"滨江花园\"", app.Show());
         app.Do("click HotSpots/R1", "wait 1");
         Assert.Contains("InteractionView(Clone)", app.Show());
-        Assert.True(File.Exists(Path.Combine(app.DataFolder, "scene", "room_1.prefab.json")));
+        Assert.True(File.Exists(Path.Combine(app.DataFolder, "scene", "RoomSceneItemModel_1")));
     }
 
     [Fact]
@@ -128,7 +128,7 @@ public class SceneTests
         app.Do("click OpenMenu", "wait 0.5", "click HadDownload", "wait 0.5", "click CloseMenu1", "wait 0.5");
         app.Do("hold Item0", "click Item0/Delete", "wait 0.5");
         Assert.Equal("", Names(app));
-        Assert.False(File.Exists(Path.Combine(app.DataFolder, "scene", "room_2.prefab.json")));
+        Assert.False(File.Exists(Path.Combine(app.DataFolder, "scene", "RoomSceneItemModel_2")));
     }
 
     [Fact]
@@ -143,5 +143,17 @@ public class SceneTests
         Download(app, "Item0");
         app.Do("click Item0", "wait 1.5", "click HotSpots/R1", "wait 1.5", "click InteractionView(Clone)/Buttons/Back", "wait 1");
         Assert.Contains("HouseName \"滨江花园\"", app.Show());
+    }
+
+    [Fact]
+    public void FarDownTheListBackToTopReturnsToTheFirstScenes()
+    {
+        using var app = Scenes();
+        app.Do("drag Item0 0 5000");
+        Assert.Contains("BackTop", app.Show());
+        Assert.DoesNotContain("简约卧室", app.Show());
+        app.Do("click BackTop/Button", "wait 1");
+        Assert.DoesNotContain("BackTop", app.Show());
+        Assert.StartsWith("简约卧室 欧式卧室 现代客厅", Names(app));
     }
 }

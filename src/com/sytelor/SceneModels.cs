@@ -45,7 +45,7 @@ namespace com.sytelor {
         private WWW _download;
 
         protected string BundleFile {
-            get { return Path.Combine(Application.persistentDataPath, "scene", Path.GetFileName(asset_url)); }
+            get { return Path.Combine(Application.persistentDataPath, "scene", GetType().Name + "_" + id); }
         }
 
         private string _VersionFile {

@@ -109,6 +109,8 @@ public class UIScrollView : MonoBehaviour
     public void ResetPosition()
     {
         if (!NGUITools.GetActive(this)) return;
+        var spring = GetComponent<SpringPanel>();
+        if (spring != null) spring.enabled = false;
         MoveRelative(ConstrainOffset(true));
     }
 
