@@ -12,7 +12,8 @@ public class BrickColor : MonoBehaviour {
 
 	Color32 _mColor;
 	/// <summary>
-	/// Keyed by colour at Start. A second swatch with the same Color32 makes Add throw.
+	/// Keyed by colour at Start; a later swatch of the same Color32 (the room view made again after a
+	/// logout) takes the place of the one before.
 	/// </summary>
 	static Dictionary<Color32, BrickColor> _allBrickColor = new Dictionary<Color32, BrickColor>();
 	static BrickColor _last;
@@ -38,7 +39,7 @@ public class BrickColor : MonoBehaviour {
 
     void Start()
     {
-		_allBrickColor.Add(_color, this);
+		_allBrickColor[_color] = this;
     }
 	void OnClick()
 	{

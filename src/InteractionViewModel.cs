@@ -116,6 +116,8 @@ public class InteractionViewModel : MonoBehaviour
         {
             Singleton<UndoCommandManager>.Instance.onUndoStateChanged -= FunctionPanel._Instance.AwakenUndo;
         }
+        // The paving manager outlives this view (a logout destroys it), so its handler goes too.
+        Singleton<PavingManager>.Instance.onAreaSettingEvent -= _onAreaSetting;
         _Instance = null;
     }
 
@@ -144,6 +146,7 @@ public class InteractionViewModel : MonoBehaviour
     }
 
     private Renderer _cacheRender;
+    private System.Action<Renderer> _onAreaSetting;
 
     public Renderer cacheRender { get { return _cacheRender; } }
 
@@ -151,7 +154,7 @@ public class InteractionViewModel : MonoBehaviour
     {
         // Selecting an area stores its renderer; in gap mode the slider reads that renderer's gap
         // width and later edits go to the stored renderer.
-        Singleton<PavingManager>.Instance.onAreaSettingEvent += (render) =>
+        _onAreaSetting = (render) =>
         {
             _cacheRender = render;
             if (AppConfig.IsEnableTileGap)
@@ -173,6 +176,7 @@ public class InteractionViewModel : MonoBehaviour
                 });
             }
         };
+        Singleton<PavingManager>.Instance.onAreaSettingEvent += _onAreaSetting;
     }
 
     #endregion 自定义按钮功能

@@ -107,6 +107,18 @@ public class RoomTests
     }
 
     [Fact]
+    public void SeamColourShowsItsSwatchInARoomOpenedAgainAfterALogout()
+    {
+        using var app = Room();
+        app.Do("click InteractionView(Clone)/Buttons/Back", "wait 1", "click SceneView(Clone)/Top/Back", "wait 1",
+            "click Buttons/More", "wait 0.5", "click Quit", "wait 1.5", "type Password demo123", "click LoginBtn", "wait 1",
+            "click Buttons/Interaction", "wait 1", "click Item0", "wait 1.5");
+        app.Do("click Buttons/BrickGap", "wait 0.5", "click Floor", "wait 0.5", "click GapColors/3");
+        Assert.Matches(" 9 \\[[^\n]*\n *Border \\[sprite Bg_Select\\]\n", app.Do("click Wall", "wait 0.5", "show"));
+        Assert.Matches(" 3 \\[[^\n]*\n *Border \\[sprite Bg_Select\\]\n", app.Do("click Floor", "wait 0.5", "show"));
+    }
+
+    [Fact]
     public void TilesMoveRotateAndUndoStepByStep()
     {
         using var app = Room();
