@@ -196,6 +196,8 @@ public class FullShot : MonoBehaviour
                                 _OnCancel();
                                 ViewManager.ShowView(ViewName.FullShotListView);
                                 ViewManager.HideView(ViewName.InteractionView);
+                                AppConfig.RoomRoot.gameObject.SetActive(false);
+                                FullShotListViewModel._instance._backDel = _BackToRoom;
                             }, () =>
                             {
                             });
@@ -474,12 +476,7 @@ public class FullShot : MonoBehaviour
                     ViewManager.ShowView(ViewName.FullShotListView);
                     ViewManager.HideView(ViewName.InteractionView);
 					AppConfig.RoomRoot.gameObject.SetActive(false);
-                    FullShotListViewModel._instance._backDel = () =>
-                    {
-                        ViewManager.ShowView(ViewName.InteractionView);
-                        ViewManager.DeleView(ViewName.FullShotListView);
-						AppConfig.RoomRoot.gameObject.SetActive(true);
-                    };
+                    FullShotListViewModel._instance._backDel = _BackToRoom;
                 }
             }
             else
@@ -492,6 +489,16 @@ public class FullShot : MonoBehaviour
         _CloseShareTo();
         //马上查看;//打开全屏查看
         Debug.Log("马上查看");
+    }
+
+    /// <summary>
+    /// Back from the gallery opened from the room: the room and its interaction view come back.
+    /// </summary>
+    private void _BackToRoom()
+    {
+        ViewManager.ShowView(ViewName.InteractionView);
+        ViewManager.DeleView(ViewName.FullShotListView);
+		AppConfig.RoomRoot.gameObject.SetActive(true);
     }
 
     private void _ShareToWechat(GameObject g)

@@ -23,13 +23,17 @@ public class ShareQRCode : MonoBehaviour
 	private Transform _startPos;
 	private bool _isOpen = false;
 	private bool _isStart = true;
+	private System.Action _confirm;
+	private System.Action _cancelAction;
 
 	/// <summary>
-	/// confirm and cancel are attached only on the first call; later calls keep the first callbacks
-	/// and ignore new ones.
+	/// The click handlers are attached on the first call and run the confirm and cancel of the
+	/// latest call.
 	/// </summary>
 	public void OnOpen (Texture2D tex, System.Action confirm, System.Action cancel, Transform trans = null)
 	{
+		_confirm = confirm;
+		_cancelAction = cancel;
 		_startPos = trans;
 		_Open ();
 		if (null != tex)
@@ -53,20 +57,14 @@ public class ShareQRCode : MonoBehaviour
 		{
 			UIEventListener.Get (_sure).onClick += _Close;
 			UIEventListener.Get (_cancel).onClick += _Close;
-			if (null != confirm)
+			UIEventListener.Get (_sure).onClick += (GameObject g) =>
 			{
-				UIEventListener.Get (_sure).onClick += (GameObject g) =>
-				{
-					confirm ();
-				};
-			}
-			if (null != cancel)
+				if (null != _confirm) _confirm ();
+			};
+			UIEventListener.Get (_cancel).onClick += (GameObject g) =>
 			{
-				UIEventListener.Get (_cancel).onClick += (GameObject g) =>
-				{
-					cancel ();
-				};
-			}
+				if (null != _cancelAction) _cancelAction ();
+			};
 			_isStart = false;
 		}
 

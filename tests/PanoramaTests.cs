@@ -143,6 +143,16 @@ public class PanoramaTests
     }
 
     [Fact]
+    public void ASecondPanoramasQRCodeIsSavedUnderItsOwnName()
+    {
+        using var app = Gallery();
+        app.Do("click Item0", "wait 1", "click BtnGroup/Grid/QRCode", "wait 1", "click QRCode/Sure", "wait 0.5", "click FullShotView(Clone)/Back", "wait 0.5");
+        app.Do("click Item1", "wait 1", "click BtnGroup/Grid/QRCode", "wait 1", "click QRCode/Sure", "wait 0.5");
+        string album = Path.Combine(app.DataFolder, "Album");
+        Assert.NotEqual(File.ReadAllBytes(Path.Combine(album, "欧式卧室效果.png")), File.ReadAllBytes(Path.Combine(album, "现代客厅效果.png")));
+    }
+
+    [Fact]
     public void SharesTheAddressToWeChatAndQQ()
     {
         using var app = Viewer();

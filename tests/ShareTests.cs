@@ -43,6 +43,16 @@ public class ShareTests
     }
 
     [Fact]
+    public void BigPictureWithDetailsIsSharedBigAndWhole()
+    {
+        using var app = Share();
+        string shared = app.Do("click Type/2D", "wait 1", "click TopGroup/Share", "wait 0.5", "click Way/DetailedInfo", "click Way/BigImage", "click Grid/WeChat");
+        var png = File.ReadAllBytes(Regex.Match(shared, @"ShareSDK WeChat: +(\S+\.png)").Groups[1].Value);
+        Assert.Equal(3840, png[18] << 8 | png[19]);
+        Assert.True((png[22] << 8 | png[23]) > 1440);
+    }
+
+    [Fact]
     public void APanoramaIsNamedGeneratedAndGivesItsQRCode()
     {
         using var app = Share();
@@ -70,13 +80,17 @@ public class ShareTests
     }
 
     [Fact]
-    public void AFullStaffAccountIsSentToTheGallery()
+    public void AFullStaffAccountIsSentToTheGalleryAndBackToTheRoom()
     {
         using var app = Share("sales2", "sales123");
         Assert.Contains("全景仓位已满", app.Do("click Type/720", "wait 1", "show"));
         string screen = app.Do("click Alert/Confirm", "wait 1", "show");
         Assert.DoesNotContain("Creat", screen);
         Assert.Contains("AllFullShot \"2\"", screen);
+        screen = app.Do("click Top/Back", "wait 1", "show");
+        Assert.DoesNotContain("FullShotListView", screen);
+        Assert.Contains("InteractionView(Clone)\n", screen.Replace("\r", ""));
+        Assert.Contains("pointing at RoomRoot/", app.Do("point Floor"));
     }
 
     [Fact]
