@@ -138,10 +138,12 @@ public class MyButton : MonoBehaviour
         }
     }
 
-    //还原自己
+    //还原自己：如同再点一次
     public void RestSelf()
     {
-        RestSelect();
+        Current = _LastButton = this;
+        RestSelect(this);
+        _LastButton = null;
     }
 
     //切换上一个按钮

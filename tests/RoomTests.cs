@@ -97,6 +97,14 @@ public class RoomTests
     }
 
     [Fact]
+    public void LeavingARoomWithTheSeamPanelOpenEndsSeamMode()
+    {
+        using var app = Room();
+        app.Do("click Buttons/BrickGap", "wait 0.5", "click InteractionView(Clone)/Buttons/Back", "wait 1", "click Item0", "wait 1.5");
+        Assert.Contains("GapSize [alpha 0.00]", app.Do("click Floor", "wait 0.5", "show"));
+    }
+
+    [Fact]
     public void SeamColourIsSetOnTheTappedArea()
     {
         using var app = Room();

@@ -63,6 +63,16 @@ public class SceneTests
     }
 
     [Fact]
+    public void TheLastSpaceAndStyleCanBePicked()
+    {
+        using var app = Scenes();
+        app.Do("click OpenMenu", "wait 0.5", "click SpaceTable/SceneType(Clone)#3", "wait 0.5");
+        Assert.StartsWith("简约卧室 欧式卧室 样板间 42", Names(app));
+        app.Do("click StyleTable/SceneType(Clone)#3", "wait 0.5");
+        Assert.StartsWith("欧式卧室 样板间 42", Names(app));
+    }
+
+    [Fact]
     public void DownloadFilterSplitsDownloadedFromTheRest()
     {
         using var app = Scenes();
@@ -115,6 +125,7 @@ public class SceneTests
         Download(app, "Item0");
         app.Do("click Item0", "wait 1.5");
         Assert.Contains("HouseName \"滨江花园\"", app.Show());
+        Assert.Matches(@"HouseMap\(Clone\) \[texture 1024x768\]\n *HotSpots\n *R1 \[at -250,100\]\n *R2 \[at 250,-100\]", app.Show());
         app.Do("click HotSpots/R1", "wait 1");
         Assert.Contains("InteractionView(Clone)", app.Show());
         Assert.True(File.Exists(Path.Combine(app.DataFolder, "scene", "RoomSceneItemModel_1")));
@@ -132,6 +143,18 @@ public class SceneTests
     }
 
     [Fact]
+    public void LongPressInTheDownloadedListDeletesAHouse()
+    {
+        using var app = Scenes();
+        app.Do("click House", "wait 1");
+        Download(app, "Item0");
+        app.Do("click OpenMenu", "wait 0.5", "click HadDownload", "wait 0.5", "click CloseMenu1", "wait 0.5");
+        app.Do("hold Item0", "click Item0/Delete", "wait 0.5");
+        Assert.Equal("", Names(app));
+        Assert.False(File.Exists(Path.Combine(app.DataFolder, "scene", "HouseSceneItemModel_1")));
+    }
+
+    [Fact]
     public void LeavingARoomReturnsToTheListOrTheFloorPlan()
     {
         using var app = Scenes();
@@ -143,6 +166,7 @@ public class SceneTests
         Download(app, "Item0");
         app.Do("click Item0", "wait 1.5", "click HotSpots/R1", "wait 1.5", "click InteractionView(Clone)/Buttons/Back", "wait 1");
         Assert.Contains("HouseName \"滨江花园\"", app.Show());
+        Assert.True(File.Exists(Path.Combine(app.DataFolder, "scene", "HouseSceneItemModel_1")));
     }
 
     [Fact]

@@ -244,9 +244,14 @@ namespace com.sytelor {
                 _openedRoom.Download(success => _openedRoom.Open(callback));
         }
 
+        /// <summary>
+        /// 关闭打开的房间；没有打开的房间时删除户型的下载
+        /// </summary>
         public void CloseRoomScene(Action callback) {
             if(_openedRoom != null)
                 _openedRoom.Close(() => { });
+            else
+                DeleteAssetFromCache();
             _openedRoom = null;
             callback();
         }
