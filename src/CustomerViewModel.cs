@@ -121,6 +121,7 @@ public class CustomerViewModel : MonoBehaviour {
 
     public void AddGuest(GuestItemModel guestModel)
     {
+        _guestListParent.gameObject.SetActive(true);
         Guest _Guest = Instantiate(_guestPrefab);
         Transform tf = _Guest.transform;
         tf.parent = _guestListParent;

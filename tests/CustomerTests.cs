@@ -87,6 +87,31 @@ public class CustomerTests
         Assert.DoesNotContain("Alert", app.Show());
     }
 
+    /// <summary>As the trial T100001, which has no guests, adds 赵六.</summary>
+    static App FirstGuestOfATrial()
+    {
+        var app = new App();
+        app.LogIn("T100001", "123456");
+        app.Do("click Buttons/Customer", "wait 1", "click Add", "wait 0.5", "type NameInput 赵六", "type PhoneInput 13912345678", "click Submit", "wait 1");
+        return app;
+    }
+
+    [Fact]
+    public void AFirstGuestIsListedAtOnce()
+    {
+        using var app = FirstGuestOfATrial();
+        Assert.Equal("赵六@0", Column(app));
+    }
+
+    [Fact]
+    public void ATrialAccountCannotGrantTrials()
+    {
+        using var app = FirstGuestOfATrial();
+        string screen = app.Do("click Invike", "wait 0.5", "show");
+        Assert.Contains("Label \"试用账号不能开通试用\"", screen);
+        Assert.Contains("Tryout \" - - \"", screen);
+    }
+
     [Fact]
     public void SwipedLeftRowDeletesAndTheRowsBelowMoveUp()
     {

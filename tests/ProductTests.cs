@@ -119,7 +119,8 @@ public class ProductTests
     public void TheShopLinkOpensTheProductsAddress()
     {
         using var app = Details(0);
-        Assert.Contains("OpenURL /files/shop.html?id=101", app.Do("click IntoShop"));
+        Assert.Contains("OpenURL " + App.ServerAddress + "files/shop.html?id=101", app.Do("click IntoShop"));
+        Assert.True(new System.Net.Http.HttpClient().GetAsync(App.ServerAddress + "files/shop.html?id=101").Result.IsSuccessStatusCode);
     }
 
     [Fact]

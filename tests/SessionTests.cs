@@ -41,6 +41,23 @@ public class SessionTests
     }
 
     [Fact]
+    public void AnEndedTrialReturnsToLoginOnTheFirstServerCall()
+    {
+        using var app = new App();
+        app.Do("wait 1.5", "type Account T100001", "type Password 123456", "click Remember", "click LoginBtn", "wait 1");
+        using (var staff = new App(server: false))
+        {
+            staff.LogIn();
+            staff.Do("click Buttons/Customer", "wait 1", "type Search 张", "wait 0.5", "click Invike", "click Confirm", "wait 0.5");
+        }
+        app.Restart();
+        string screen = app.Do("wait 1", "click Buttons/Customer", "wait 1.5", "show");
+        Assert.Contains("LoginView(Clone)", screen);
+        Assert.Contains("Account [input \"T100001\"]", screen);
+        Assert.Contains("试用已结束", app.Do("click LoginBtn", "wait 1", "show"));
+    }
+
+    [Fact]
     public void PasswordNotKeptMeansLoginAgainWithTheAccountFilledIn()
     {
         using var app = new App();

@@ -94,6 +94,7 @@ public static class ServerApp
             {
                 var o = new JsonObject { ["errcode"] = 0, ["errmsg"] = "" };
                 foreach (var kv in st.Catalogue) o[kv.Key] = kv.Value?.DeepClone();
+                foreach (var g in o["goods"]!.AsArray()) g!["goods_url"] = $"{ctx.Request.Scheme}://{ctx.Request.Host}{g["goods_url"]}";
                 o["favorite"] = new JsonArray(a.Favorite.Select(id => (JsonNode)id).ToArray());
                 return Reply(200, o);
             }
@@ -142,6 +143,7 @@ public static class ServerApp
             var f = await Fields(ctx.Request);
             var status = f.GetValueOrDefault("status", "");
             if (status != "on" && status != "off") return Error(400, 4, "参数错误");
+            if (status == "on" && a.IsTryout == 1) return Error(403, 4, "试用账号不能开通试用");
             lock (st)
             {
                 var g = a.Guests.Find(x => x.GuestId == f.GetValueOrDefault("guest_id", ""));

@@ -91,6 +91,9 @@ namespace com.sytelor {
             }
             if(model == null)
                 model = new T { errcode = -1, errmsg = "网络连接失败，请检查网络！" };
+            // 401：令牌已失效，带着令牌的请求结束这次登录
+            if(model.errcode == 401 && LoginInfo.Read().Token.Length > 0)
+                ModelManager.OnLogout(true);
             callback(new KeyValuePair<bool, T>(www.error == null && model.errcode == 0, model));
         }
 
