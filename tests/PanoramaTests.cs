@@ -101,14 +101,17 @@ public class PanoramaTests
     }
 
     [Fact]
-    public void OpeningDownloadsThePanoramaAndShowsTheViewerAndBackReturns()
+    public void OpeningShowsThePanoramaInTheViewerAndBackTakesItAway()
     {
         using var app = Viewer();
         Assert.Contains("VR [sprite Icon_VR]", app.Show());
         Assert.True(File.Exists(Path.Combine(app.DataFolder, "panorama", "1.png")));
+        Assert.Contains("3-D Panorama [texture 2048x1024]", app.Show());
         app.Do("click FullShotView(Clone)/Back", "wait 0.5");
         Assert.DoesNotContain("FullShotView", app.Show());
         Assert.DoesNotContain("[alpha", app.Show());
+        Assert.DoesNotContain("3-D Panorama", app.Show());
+        Assert.Contains("3-D Panorama [texture 1024x512]", app.Do("click Item0", "wait 1", "show"));
     }
 
     [Fact]

@@ -217,6 +217,8 @@ public class Device
         Output("screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? ", full screen" : ""));
         var eye = Camera.main;
         if (eye != null) Output("3-D camera at " + Round(eye.transform.position) + ", turned " + Round(eye.transform.eulerAngles));
+        foreach (var r in Host.SceneRoots.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Renderer>()).Where(r => r != null && r.material.mainTexture != null))
+            Output("3-D " + r.name + " [texture " + r.material.mainTexture.width + "x" + r.material.mainTexture.height + "]");
         foreach (var root in Host.SceneRoots.Where(g => g.activeInHierarchy && g.name == "UI Root"))
             Show(root, 0);
     }

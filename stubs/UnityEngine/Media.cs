@@ -217,6 +217,7 @@ namespace UnityEngine
         public Color GetColor(string property) { return values.TryGetValue(property, out var v) ? (Color)v : Color.white; }
         public void SetTexture(string property, Texture value) { values[property] = value; }
         public Texture GetTexture(string property) { return values.TryGetValue(property, out var v) ? (Texture)v : null; }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetVector(string property, Vector4 value) { values[property] = value; }
         public Vector4 GetVector(string property) { return values.TryGetValue(property, out var v) ? (Vector4)v : Vector4.zero; }
         public bool HasProperty(string property) { return values.ContainsKey(property); }

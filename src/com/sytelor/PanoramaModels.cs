@@ -23,6 +23,11 @@ namespace com.sytelor {
         public List<string> goods_commonids = new List<string>();
         public List<string> seam_ids = new List<string>();
 
+        /// <summary>
+        /// 显示中的全景：3D 场景里包住相机的物体，材质贴着全景图
+        /// </summary>
+        private static GameObject _shown;
+
         private static string _Folder {
             get { return Path.Combine(Application.persistentDataPath, "panorama"); }
         }
@@ -51,20 +56,42 @@ namespace com.sytelor {
         }
 
         /// <summary>
-        /// 打开全景：未下载时先下载，进度到 1 即已打开
+        /// 打开全景：未下载时先下载，再把全景图显示在相机周围，进度到 1 即已打开
         /// </summary>
         public void Open(Action<float> onProgress) {
             if(IsDownloaded())
-                onProgress(1f);
+                _Show(onProgress);
             else
-                Download(onProgress);
+                Download(progress => {
+                    if(progress < 1f)
+                        onProgress(progress);
+                    else
+                        _Show(onProgress);
+                });
         }
 
         /// <summary>
-        /// 关闭全景
+        /// 关闭全景：移除显示的全景
         /// </summary>
         public void Close(Action<float> onProgress) {
+            _Hide();
             onProgress(1f);
+        }
+
+        private void _Show(Action<float> onProgress) {
+            _Hide();
+            var texture = new Texture2D(2, 2);
+            texture.LoadImage(File.ReadAllBytes(_LocalFile));
+            _shown = new GameObject("Panorama");
+            _shown.transform.localScale = Vector3.one * 100f;
+            _shown.AddComponent<MeshRenderer>().material.mainTexture = texture;
+            onProgress(1f);
+        }
+
+        private static void _Hide() {
+            if(_shown != null)
+                UnityEngine.Object.Destroy(_shown);
+            _shown = null;
         }
 
         public bool IsSupportVR() {
