@@ -162,6 +162,15 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>Stand-in: the primitive's mesh is not made (nothing is rendered); it holds its renderer and collider.</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<Collider>();
+            return go;
+        }
+
         public static GameObject Find(string name)
         {
             foreach (var root in Host.Roots.ToArray())
@@ -176,6 +185,8 @@ namespace UnityEngine
             foreach (var go in Walk().ToArray()) if (go.activeInHierarchy) Host.SendMessage(go, methodName, value);
         }
     }
+
+    public enum PrimitiveType { Sphere }
 
     public class Component : Object
     {

@@ -82,9 +82,15 @@ namespace com.sytelor {
             _Hide();
             var texture = new Texture2D(2, 2);
             texture.LoadImage(File.ReadAllBytes(_LocalFile));
-            _shown = new GameObject("Panorama");
-            _shown.transform.localScale = Vector3.one * 100f;
-            _shown.AddComponent<MeshRenderer>().material.mainTexture = texture;
+            // 球体罩住相机；去掉碰撞体，免得铺贴的射线打到它；x 取负让面朝里，从里面看图是正的
+            _shown = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+            _shown.name = "Panorama";
+            UnityEngine.Object.Destroy(_shown.GetComponent<Collider>());
+            // 从图库打开时房间与相机都已关闭，球体留在原点
+            if(Camera.main != null)
+                _shown.transform.position = Camera.main.transform.position;
+            _shown.transform.localScale = new Vector3(-100f, 100f, 100f);
+            _shown.GetComponent<MeshRenderer>().material.mainTexture = texture;
             onProgress(1f);
         }
 
