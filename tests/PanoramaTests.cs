@@ -107,6 +107,7 @@ public class PanoramaTests
         Assert.Contains("VR [sprite Icon_VR]", app.Show());
         Assert.True(File.Exists(Path.Combine(app.DataFolder, "panorama", "1.png")));
         Assert.Contains("3-D Panorama [texture 2048x1024]", app.Show());
+        Assert.Contains("3-D camera at", app.Show());
         app.Do("click FullShotView(Clone)/Back", "wait 0.5");
         Assert.DoesNotContain("FullShotView", app.Show());
         Assert.DoesNotContain("[alpha", app.Show());

@@ -6,6 +6,21 @@ namespace com.sytelor {
     /// </summary>
     public static class AppConfig {
         private static Transform _roomRoot;
+        private static Camera _mainCamera;
+
+        /// <summary>
+        /// 三维相机，只建一次；不在 RoomRoot 下，隐藏房间时全景仍有相机
+        /// </summary>
+        public static Camera MainCamera {
+            get {
+                if(_mainCamera == null) {
+                    GameObject camera = new GameObject("Main Camera");
+                    _mainCamera = camera.AddComponent<Camera>();
+                    camera.AddComponent<MouseOrbitZoom>();
+                }
+                return _mainCamera;
+            }
+        }
 
         /// <summary>
         /// 打开的房间都放在这个节点下；二维页面盖住房间时把它隐藏
@@ -14,10 +29,8 @@ namespace com.sytelor {
             get {
                 if(_roomRoot == null) {
                     _roomRoot = new GameObject("RoomRoot").transform;
-                    GameObject camera = new GameObject("Main Camera");
-                    camera.AddComponent<Camera>();
-                    camera.AddComponent<MouseOrbitZoom>();
-                    camera.transform.parent = _roomRoot;
+                    // 房间要用相机，还没有时先建好
+                    _ = MainCamera;
                 }
                 return _roomRoot;
             }

@@ -86,9 +86,7 @@ namespace com.sytelor {
             _shown = GameObject.CreatePrimitive(PrimitiveType.Sphere);
             _shown.name = "Panorama";
             UnityEngine.Object.Destroy(_shown.GetComponent<Collider>());
-            // 从图库打开时房间与相机都已关闭，球体留在原点
-            if(Camera.main != null)
-                _shown.transform.position = Camera.main.transform.position;
+            _shown.transform.position = AppConfig.MainCamera.transform.position;
             _shown.transform.localScale = new Vector3(-100f, 100f, 100f);
             _shown.GetComponent<MeshRenderer>().material.mainTexture = texture;
             onProgress(1f);
