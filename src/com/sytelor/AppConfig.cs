@@ -30,7 +30,7 @@ namespace com.sytelor {
                 if(_roomRoot == null) {
                     _roomRoot = new GameObject("RoomRoot").transform;
                     // 房间要用相机，还没有时先建好
-                    _ = MainCamera;
+                    Camera camera = MainCamera;
                 }
                 return _roomRoot;
             }
