@@ -98,8 +98,7 @@ public class MyButtonPlus : MonoBehaviour {
 
   void _Select()
   {
-    // The previous button is reset first, but the reset callback invoked is this button's own, not
-    // the previous one's.
+    // The previous button is reset first, with its own reset callback.
     _OnRestButton();
     _SetButtonColor(this, _spriteSelectColor, _textSelectColor);
     //当点击当前按钮时才触发选择回调
@@ -118,9 +117,9 @@ public class MyButtonPlus : MonoBehaviour {
       return;
     _SetButtonColor(_lastPlusButton, _lastPlusButton._spriteDefaultColor, _lastPlusButton._textDefaultColor);
     //当点击非当前按钮时才触发重置回调
-    if (_mRestAction != null)
+    if (_lastPlusButton._mRestAction != null)
     {
-      _mRestAction();
+      _lastPlusButton._mRestAction();
     }
     _lastPlusButton = null;
   }

@@ -104,13 +104,13 @@ public class MyButton_OnOffIcon : MonoBehaviour {
   {
     if (_LastButton == null)
       return;
-    // The previous button gets this button's default colour and this button's reset callback.
-    _LastButton._btnName.color = _defaultColor;
-    _SetEnglishName(_LastButton, _defaultColor);
+    // The previous button gets its own default colour and its own reset callback.
+    _LastButton._btnName.color = _LastButton._defaultColor;
+    _SetEnglishName(_LastButton, _LastButton._defaultColor);
     _LastButton._btnSelectIco.SetActive(false);
-    if (_mRestAction != null)
+    if (_LastButton._mRestAction != null)
     {
-      _mRestAction();
+      _LastButton._mRestAction();
     }
   }
 
