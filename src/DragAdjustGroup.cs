@@ -27,8 +27,7 @@ public class DragAdjustGroup : MonoBehaviour {
         Vector3 move = new Vector3(v2.x, v2.y, 0);
         _trans.localPosition += move;
         Vector3 v3 = _trans.localPosition;
-        // Each clamp rebuilds the position from v3, read before clamping, so a drag past a corner
-        // has its x clamp overwritten by the y clamp.
+        // The y clamp keeps the x already clamped, so a drag past a corner stops at the corner.
         if (_trans.localPosition.x > _rangeRight)
         {
             _trans.localPosition = new Vector3(_rangeRight, v3.y, 0);
@@ -39,11 +38,11 @@ public class DragAdjustGroup : MonoBehaviour {
         }
         if (_trans.localPosition.y > _rangeTop)
         {
-            _trans.localPosition = new Vector3(v3.x, _rangeTop, 0);
+            _trans.localPosition = new Vector3(_trans.localPosition.x, _rangeTop, 0);
         }
         else if(_trans.localPosition.y < _rangeBotton)
         {
-            _trans.localPosition = new Vector3(v3.x, _rangeBotton, 0);
+            _trans.localPosition = new Vector3(_trans.localPosition.x, _rangeBotton, 0);
         }
     }
 }
