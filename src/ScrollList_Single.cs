@@ -86,9 +86,11 @@ public class ScrollList_Single : MonoBehaviour {
 
 		_Trans = transform;
 		_AllItem = _Trans.childCount;
-		// Without an assigned scroll view the panel is taken from a parent UIScrollView, which
-		// must then exist.
-		_Panel = _ScrollView == null ? GetComponentInParent<UIScrollView>().panel : _ScrollView.panel;
+		// Without an assigned scroll view a parent UIScrollView, which must then exist, is taken
+		// and kept.
+		if (_ScrollView == null)
+			_ScrollView = GetComponentInParent<UIScrollView>();
+		_Panel = _ScrollView.panel;
 		_mChildren.Clear();
 
 		if (_mChildren.Count < 1) 
