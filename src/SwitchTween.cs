@@ -57,8 +57,8 @@ public class SwitchTween : MonoBehaviour {
 
   void OnDestroy()
   {
-    // Destroying any one instance empties the shared list for every group.
-    _SwitchTween.Clear();
+    // A destroyed instance leaves the shared list; the other groups keep theirs.
+    _SwitchTween.Remove(this);
   }
 
   public void PlayTween()
@@ -76,6 +76,8 @@ public class SwitchTween : MonoBehaviour {
     }
     else
     {  //当前不在中间
+      // Start has not run yet on an object that starts inactive.
+      _Trans = base.transform;
       this._Trans.gameObject.SetActive(true);
       int count = _SwitchTween.Count;
       if (count > 0)
