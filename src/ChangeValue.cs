@@ -90,8 +90,8 @@ public class ChangeValue : MonoBehaviour
 
 
     /// <summary>
-    /// Maps field text to 0–1. Blank counts as 0, and anything above 255 is clamped and written
-    /// back, so "300" becomes 255 and returns 1.
+    /// Maps field text to 0–1. Blank or non-numeric text counts as 0, and anything above 255 is
+    /// clamped and written back, so "300" becomes 255 and returns 1.
     /// </summary>
     float _StrToFloat(UIInput input)
     {
@@ -102,7 +102,8 @@ public class ChangeValue : MonoBehaviour
             value = "0";
         }
 
-        var v = float.Parse(value);
+        float v;
+        float.TryParse(value, out v);
         if (v > 255)
         {
             v = 255;

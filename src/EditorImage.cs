@@ -14,6 +14,7 @@ public class EditorImage : SelectControls
         if (_image == null)
         {
             Debug.Log("空咯");
+            return;
         }
         EditorSetImage._instance.OnOpen(tex =>
         {

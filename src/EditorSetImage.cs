@@ -87,10 +87,10 @@ public class EditorSetImage : MonoBehaviour
 
     public IEnumerator<Texture2D> _OpenImage(System.Action<Texture2D> tex)
     {
-        if (_path.value == null || _imageName.value == null || string.IsNullOrEmpty(_current.text))
+        if (string.IsNullOrEmpty(_path.value) || string.IsNullOrEmpty(_imageName.value) || string.IsNullOrEmpty(_current.text))
         {
             ErrowPanel._instance.Open(string.IsNullOrEmpty(_path.value) ? "图片路径为空" : "图片名字为空");
-            yield return null;
+            yield break;
         }
 
         string path = "file:///" + _path.value + "/" + _imageName.value + _current.text;

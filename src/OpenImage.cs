@@ -38,10 +38,10 @@ public class OpenImage : MonoBehaviour
         Debug.Log("_path.value " + _path.value);
         Debug.Log("_imageName " + _imageName.value);
         Debug.Log("_suffix " + _suffix.value);
-        if (_path.value == null || _imageName.value == null || string.IsNullOrEmpty(_current.text))
+        if (string.IsNullOrEmpty(_path.value) || string.IsNullOrEmpty(_imageName.value) || string.IsNullOrEmpty(_current.text))
         {
             Debug.Log("路径有为空");
-            yield return null;
+            yield break;
         }
 
         string path = "file:///" + _path.value + "/" + _imageName.value + _current.text;
