@@ -14,6 +14,8 @@ public class ViewManager : Singleton<ViewManager> {
     private static string _ViewPath;
     private static Transform _ViewParent;
     private static Dictionary<ViewName, GameObject> _ViewContainer = new Dictionary<ViewName, GameObject>();
+    // The logout handler each view subscribed, so that deleting the view can take the same one off.
+    private static Dictionary<ViewName, System.Action> _LogoutHandlers = new Dictionary<ViewName, System.Action>();
     #endregion
 
     #region 扩展属性
@@ -79,9 +81,10 @@ public class ViewManager : Singleton<ViewManager> {
         _ViewContainer.Add(viewName, view.gameObject);
         // Every view except the login view is destroyed on logout.
         if(viewName != ViewName.LoginView) {
-            ModelManager.onLogoutEvent += () => {
+            _LogoutHandlers[viewName] = () => {
                 DeleView(viewName);
             };
+            ModelManager.onLogoutEvent += _LogoutHandlers[viewName];
         }
         return view;
     }
@@ -146,9 +149,7 @@ public class ViewManager : Singleton<ViewManager> {
     public static void DeleView(ViewName viewName) {
         if(_ViewContainer.ContainsKey(viewName)) {
             if(viewName != ViewName.LoginView) {
-                ModelManager.onLogoutEvent -= () => {
-                    DeleView(viewName);
-                };
+                ModelManager.onLogoutEvent -= _LogoutHandlers[viewName];
             }
             Object.Destroy(_ViewContainer[viewName]);
             _ViewContainer.Remove(viewName);
