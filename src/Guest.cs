@@ -350,12 +350,12 @@ public class Guest : MonoBehaviour {
     }
 
     /// <summary>
-    /// Call this on the newly added row. Every other row moves down one row height and its index
-    /// rises by one.
+    /// Call this on the newly added row. Every other shown row moves down one row height and its
+    /// index rises by one; rows hidden by a search are placed again when a search shows them.
     /// </summary>
     public void OnAddGuest() {
         for (int i = 0, count = _allGuest.Count; i < count; i++) {
-            if (_allGuest[i] == this) {
+            if (_allGuest[i] == this || !_allGuest[i].gameObject.activeSelf) {
                 continue;
             }
             _allGuest[i]._MoveDown();

@@ -50,6 +50,16 @@ public class CustomerTests
     }
 
     [Fact]
+    public void GuestAddedDuringASearchLeavesTheNextSearchInOrder()
+    {
+        using var app = Open();
+        app.Do("type Search 李", "wait 0.5", "click Add", "wait 0.5", "type NameInput 陈女士", "type PhoneInput 13800000009", "click Submit", "wait 1");
+        Assert.Equal("陈女士@0 李女士@-110", Column(app));
+        app.Do("type Search 1380", "wait 0.5");
+        Assert.Equal("陈女士@0 王先生@-110 李女士@-220 张先生@-330", Column(app));
+    }
+
+    [Fact]
     public void RefusedAddShowsTheServersMessageAndStaysOpen()
     {
         using var app = Open();
