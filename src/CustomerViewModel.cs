@@ -180,6 +180,7 @@ public class CustomerViewModel : MonoBehaviour {
                     continue;
                 }
             }
+            _guestListParent.gameObject.SetActive(true);
             _InstGuest(list1);
         });
     }
