@@ -815,9 +815,8 @@ public class SceneViewModel : MonoBehaviour
 			}
 			
 			int spaceCount = rspModel.list.Count;
-			// iMax is Count - 1, so the last entry of the list never gets a button; the first
-			// button is marked selected.
-			for (int i = 0, iMax = spaceCount - 1; i < iMax; i++) {
+			// The first button is marked selected.
+			for (int i = 0, iMax = spaceCount; i < iMax; i++) {
 				SceneType spaceItem = InstSceneType (_SpaceTypeParent.transform, _ClickSpaceBtn, ref _spaceItemList);
 				spaceItem.SetInfo (rspModel.list [i].name, rspModel.list [i].id, 1);
 				if (i == 0) {
@@ -846,7 +845,7 @@ public class SceneViewModel : MonoBehaviour
 			}
 			
 			int spaceCount = rspModel.list.Count;
-			for (int i = 0, iMax = spaceCount - 1; i < iMax; i++) {
+			for (int i = 0, iMax = spaceCount; i < iMax; i++) {
 				SceneType spaceItem = InstSceneType (_SpaceTypeParent.transform, _ClickSpaceBtn, ref _spaceItemList);
 				spaceItem.SetInfo (rspModel.list [i].name, rspModel.list [i].id, 3);
 
@@ -884,7 +883,7 @@ public class SceneViewModel : MonoBehaviour
 			
 			_ClearChild (_StyleTypeParent.transform);
 
-			for (int i = 0, iMax = spaceCount - 1; i < iMax; i++) {
+			for (int i = 0, iMax = spaceCount; i < iMax; i++) {
 				
 				SceneType spaceItem = InstSceneType (_StyleTypeParent.transform, _ClickStyleBtn, ref _styleItemList);
 				spaceItem.SetInfo (rspModel.list [i].name, rspModel.list [i].id, 2);

@@ -73,6 +73,16 @@ public class SceneTests
     }
 
     [Fact]
+    public void TheLastHouseSpaceCanBePicked()
+    {
+        using var app = Scenes();
+        app.Do("click House", "wait 1", "click OpenMenu", "wait 0.5", "click SpaceTable/SceneType(Clone)#3", "wait 0.5");
+        Assert.Equal("", Names(app));
+        app.Do("click SpaceTable/SceneType(Clone)#2", "wait 0.5");
+        Assert.Equal("滨江花园", Names(app));
+    }
+
+    [Fact]
     public void DownloadFilterSplitsDownloadedFromTheRest()
     {
         using var app = Scenes();
