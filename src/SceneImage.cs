@@ -180,6 +180,7 @@ public class SceneImage : ItemInfo
         _houseSceneItemModel = sceneModel;
         _roomSceneItemModel = null;
         _id = sceneModel.id;
+        _downloading = false;
         _address.text = sceneModel.GetName();
         sceneModel.GetDisplayName(name => _name.text = name);
         sceneModel.UsageCount(num => _useTime.text = num.ToString());
@@ -347,6 +348,7 @@ public class SceneImage : ItemInfo
     {
         _SetBtnState("Icon_Open", Manager.Color_Open);
         _updateTag.SetActive(false);
+        _showUpdated = false;
         _progress.fillAmount = 0f;
         _stateBtn.MakePixelPerfect();
     }
@@ -364,8 +366,9 @@ public class SceneImage : ItemInfo
     /// </summary>
     public void SelectEffct()
     {
-        // Clicking the already selected item does nothing, so its border is not redrawn.
-        if (_sceneImage == this)
+        // Clicking the already selected item, still showing the selected id, does nothing, so its
+        // border is not redrawn.
+        if (_sceneImage == this && _lastId == _id)
         {
             return;
         }
@@ -478,9 +481,9 @@ public class SceneImage : ItemInfo
         }
         for (int i = 0, m = SceneViewModel.Instance._SceneItemList.Count; i < m; i++)
         {
-            if (_updateTag.activeSelf)
+            if (SceneViewModel.Instance._SceneItemList[i]._updateTag.activeSelf)
             {
-                _updateTag.SetActive(false);
+                SceneViewModel.Instance._SceneItemList[i]._updateTag.SetActive(false);
             }
             SceneViewModel.Instance._SceneItemList[i]._mDelete.SetActive(true);
         }

@@ -83,6 +83,14 @@ public class SceneTests
     }
 
     [Fact]
+    public void TheFirstSceneTappedIsMarkedWhicheverItIs()
+    {
+        using var app = Scenes();
+        app.Do("click Item8", "wait 0.5");
+        Assert.Matches(@"Item8[^\n]*\n(?: {10}[^\n]*\n)*? {10}Border \[sprite Border\]\n", app.Show());
+    }
+
+    [Fact]
     public void DownloadFilterSplitsDownloadedFromTheRest()
     {
         using var app = Scenes();
@@ -114,6 +122,9 @@ public class SceneTests
         Assert.Contains("StateBtn [sprite Icon_Update]", app.Show());
         Download(app, "Item2");
         Assert.DoesNotContain("Icon_Update", app.Show());
+        File.WriteAllText(Path.Combine(app.DataFolder, "scene", "RoomSceneItemModel_1.version"), "2");
+        app.Do("click Newest", "wait 0.5");
+        Assert.Contains("UpdateTag", app.Show());
     }
 
     [Fact]
