@@ -73,6 +73,24 @@ public class SceneTests
     }
 
     [Fact]
+    public void TheLastHouseSpaceCanBePicked()
+    {
+        using var app = Scenes();
+        app.Do("click House", "wait 1", "click OpenMenu", "wait 0.5", "click SpaceTable/SceneType(Clone)#3", "wait 0.5");
+        Assert.Equal("", Names(app));
+        app.Do("click SpaceTable/SceneType(Clone)#2", "wait 0.5");
+        Assert.Equal("滨江花园", Names(app));
+    }
+
+    [Fact]
+    public void TheFirstSceneTappedIsMarkedWhicheverItIs()
+    {
+        using var app = Scenes();
+        app.Do("click Item8", "wait 0.5");
+        Assert.Matches(@"Item8[^\n]*\n(?: {10}[^\n]*\n)*? {10}Border \[sprite Border\]\n", app.Show());
+    }
+
+    [Fact]
     public void DownloadFilterSplitsDownloadedFromTheRest()
     {
         using var app = Scenes();
@@ -104,6 +122,9 @@ public class SceneTests
         Assert.Contains("StateBtn [sprite Icon_Update]", app.Show());
         Download(app, "Item2");
         Assert.DoesNotContain("Icon_Update", app.Show());
+        File.WriteAllText(Path.Combine(app.DataFolder, "scene", "RoomSceneItemModel_1.version"), "2");
+        app.Do("click Newest", "wait 0.5");
+        Assert.Contains("UpdateTag", app.Show());
     }
 
     [Fact]
