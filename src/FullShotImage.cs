@@ -89,12 +89,13 @@ public class FullShotImage : MonoBehaviour
 		{
 			_noDownload.SetActive (true);
 			_downloadBtn.SetActive (true);
+			_progress.gameObject.SetActive (false);
 			_isDownloading = false;
 			_progressValue = 0;
 		}
 
 		// A recycled cell now showing the selected panorama takes over the highlight from
-		// whichever cell held it before.
+		// whichever cell held it before; a cell showing another panorama drops it.
 		if (_itemModel.id == _lastID)
 		{
 			if (null != _last && this != _last)
@@ -103,6 +104,9 @@ public class FullShotImage : MonoBehaviour
 			}
 			_Select ();
 			_last = this;
+		} else
+		{
+			_RestSelect ();
 		}
 	}
 
@@ -154,9 +158,11 @@ public class FullShotImage : MonoBehaviour
 		_progress.gameObject.SetActive (true);
 		_isDownloading = true;
 		_downloadBtn.SetActive (false);
+		PanoramaItemModel model = _itemModel;
 		_itemModel.Download ((float progress) =>
 		{
-			_progressValue = progress;
+			// A recycled cell now showing another panorama takes no more reports of this download.
+			if (model == _itemModel) _progressValue = progress;
 		});
 	}
 

@@ -93,6 +93,26 @@ public class PanoramaTests
     }
 
     [Fact]
+    public void APanoramaTakingTheCellOfAFailedDownloadShowsItsDownloadButtonAndNoProgress()
+    {
+        using var other = new App();
+        other.LogIn();
+        other.Do("click Buttons/Interaction", "wait 1", "click Item0", "wait 1", "click Item0", "wait 1.5", "click Buttons/Share", "wait 0.5",
+            "click Type/720", "wait 1", "type Creat/Input 我的方案", "click Creat/Sure", "wait 2");
+        using var app = new App(server: false);
+        app.LogIn();
+        app.Do("click Buttons/FullShot", "wait 1");
+        other.Do("click ShareTo/GotoSee", "wait 1", "click Top/Delete", "click Item0/Delete", "wait 1");
+        app.Do("click Item0/NoDownload/DownloadBtn", "wait 1");
+        Assert.Contains("全景下载失败", app.Show());
+        app.Do("type Search 客厅", "wait 0.5");
+        string cell = app.Show().Split("Item0")[1].Split("Item1")[0];
+        Assert.Contains("Name \"现代客厅效果\"", cell);
+        Assert.Contains("DownloadBtn", cell);
+        Assert.DoesNotContain("Progress", cell);
+    }
+
+    [Fact]
     public void BuyingSlotsCallsTheService()
     {
         using var app = Gallery();
