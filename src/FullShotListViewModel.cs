@@ -178,8 +178,8 @@ public class FullShotListViewModel : MonoBehaviour
         ModelManager.GetPanoramas ((List<PanoramaItemModel> list) =>
         {
             _fullShotModelList = list;
-			// The item count comes from list.Count, so a null result throws here.
-			_fullShotList.SetItemInfo (list.Count, _FullShotImageInfo, _ClickImage, ref _RestFullShotListDel, _GetItemInfo);
+			// A null result lists nothing, as in the total count.
+			_fullShotList.SetItemInfo (list == null ? 0 : list.Count, _FullShotImageInfo, _ClickImage, ref _RestFullShotListDel, _GetItemInfo);
 			_fullShotList.RestItemPos ();
 			_fullShotList.RestListTrans ();
 		}, spaceId, styleId, search);
