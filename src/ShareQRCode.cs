@@ -85,7 +85,8 @@ public class ShareQRCode : MonoBehaviour
 		_tweenA.Play (true);
 		_tweenS.Play (true);
 		// Converts the trigger's world position into this object's parent space so the position
-		// tween starts at the button; requires trans to be non-null.
+		// tween starts at the button; without trans the popup opens where it stands.
+		if (null == _startPos) return;
 		Vector3 _pos = transform.parent.InverseTransformPoint (_startPos.position);
 		transform.localPosition = _pos;
 		_tweenPos.from = _pos;
