@@ -82,7 +82,7 @@ public class MaterialInfo : MonoBehaviour
 				// the final loop value.
 				int _index = i;
 				products [i].GetThumbnail ((tex) => {
-					_products [_index].mainTexture = tex;
+					if (tex != null) _products [_index].mainTexture = tex;
 				});
 			} else {
 				_products [i].gameObject.SetActive (false);

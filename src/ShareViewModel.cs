@@ -280,13 +280,13 @@ public class ShareViewModel : MonoBehaviour {
   }
 
   /// <summary>
-  /// Turning big image off also turns detailed info off.
+  /// Turning big image on also turns detailed info on.
   /// </summary>
   void OnSelectShareBigImage(GameObject g)
   {
-    if (!_IsBigImage.Value)
+    if (_IsBigImage.Value)
     {
-      _IsDetailedInfo.Value = false;
+      _IsDetailedInfo.Value = true;
     }
   }
 
