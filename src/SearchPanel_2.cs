@@ -73,6 +73,8 @@ public class SearchPanel_2 : MonoBehaviour {
         Debug.Log(searchValue);
         if(!string.IsNullOrEmpty(searchValue))
             _ShowClearBtn();
+        else
+            _HideClearBtn();
     }
 
 
