@@ -75,6 +75,8 @@ public class FullScreenBigImageView : MonoBehaviour
 
     void _StartLoadBigImage()
     {
+        // A close still pending from the previous load would hide this one's indicator.
+        CancelInvoke();
         _loading.SetActive(true);
         _prompt.text = "正在加载大图，请稍后……";
     }

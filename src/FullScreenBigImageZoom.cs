@@ -181,7 +181,7 @@ public class FullScreenBigImageZoom : MonoBehaviour
         if (assetImage.width >= _PanelRegion.x)       
         {
             _initImageWidth = (int)_PanelRegion.x;
-            _initImageHeig = (int)(_initImageWidth * _MainTex.aspectRatio);
+            _initImageHeig = (int)(_initImageWidth / _MainTex.aspectRatio);
             if (_initImageHeig > _PanelRegion.y)
             {
                 _initImageHeig = (int)_PanelRegion.y;
@@ -273,10 +273,13 @@ public class FullScreenBigImageZoom : MonoBehaviour
     {
         _isClose = true;
         _isStartShrik = false;
+        // A picture closed before it has flown in no longer asks for its big picture.
+        _actionStartLoadBigImage = null;
         // Shrinks by a tenth of the excess per step, e.g. 1800 back to 800 at 100 per step; an
-        // excess under 10 gives a zero step, which never reaches the end.
+        // excess under 10 shrinks by 1 per step.
         _shrinkSize = _MainTex.width - _originalImageWidth;
         _shrinkValue = (int)(_shrinkSize * 0.1f);
+        _shrinkValue = _shrinkValue == 0 ? 1 : _shrinkValue;
         // Playing backward from the current spot sends the picture back to the thumbnail position.
         _imageTweenPos.to = _trans.localPosition;
         _imageTweenPos.Play(false);

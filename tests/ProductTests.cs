@@ -75,6 +75,19 @@ public class ProductTests
     }
 
     [Fact]
+    public void AProductClosedWhileFlyingInLoadsNothingForTheNextOne()
+    {
+        using var app = Centre();
+        app.Do("click Products/List/2", "click FullScreenBigImageView(Clone)/Back", "wait 0.2");
+        string screen = app.Do("click Products/List/1", "show");
+        Assert.DoesNotContain("Loading", screen);
+        Assert.DoesNotContain("耐污美缝剂", app.Do("wait 0.25", "show"));
+        screen = app.Do("wait 0.5", "show");
+        Assert.Contains("Prompt \"高清图加载成功！\"", screen);
+        Assert.Contains("Label \"耐污美缝剂，适合灰色系瓷砖。\"", screen);
+    }
+
+    [Fact]
     public void BackLeavesTheProductCentreForHome()
     {
         using var app = Centre();
