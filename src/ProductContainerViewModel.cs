@@ -86,10 +86,10 @@ public class ProductContainerViewModel : MonoBehaviour
         ModelManager.GetAllSeams(
             list =>
             {
-                // The toast only warns; the list is still passed on, so a null list would reach
-                // _InstProduct and fail on Count.
+                // The toast only warns; no list is passed on as an empty one, so the grid empties and
+                // the waiting indicator hides.
                 if (list == null || list.Count < 1) PopupsManager.ShowToast("没有加载到产品，请查看后台是否有数据，然后点“同步”试一试", 2);
-                _InstProduct(list);
+                _InstProduct(list ?? new List<SeamItemModel>());
             });
     }
 
@@ -164,14 +164,14 @@ public class ProductContainerViewModel : MonoBehaviour
     }
 
     /// <summary>
-    /// Hands the full-size image to the viewer; an 8-pixel-wide result is treated as a placeholder
-    /// and the grid texture is shown instead.
+    /// Hands the full-size image to the viewer; no image or an 8-pixel-wide result is treated as a
+    /// placeholder and the grid texture is shown instead.
     /// </summary>
     public void LoadOriginalImage1(System.Action<Texture2D> tex2D)
     {
         _brickGapModel.GetProductImage(image =>
         {
-            if (image.width == 8)
+            if (image == null || image.width == 8)
             {
                 tex2D((Texture2D)_texture);
             }
@@ -206,7 +206,7 @@ public class ProductContainerViewModel : MonoBehaviour
 
             // Case-insensitive substring match on the name over all products; an empty query keeps
             // the whole list.
-            List<SeamItemModel> productData = list.FindAll(item => item.name.ToLower().Contains(_search.value.ToLower()));
+            List<SeamItemModel> productData = (list ?? new List<SeamItemModel>()).FindAll(item => item.name.ToLower().Contains(_search.value.ToLower()));
             _InstProduct(productData);
         });
     }
