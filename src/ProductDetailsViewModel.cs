@@ -234,15 +234,15 @@ public class ProductDetailsViewModel : MonoBehaviour
     private bool _isAdd = false;
     private void _OnFavorit(GameObject g)
     {
-        // Flips the local state at once; the icon changes only when the server call reports
-        // success, so a failed call leaves icon and state out of step.
-        _isAdd = !_isAdd;
-        if (_isAdd)
+        // The local state flips with the icon, only when the server call reports success, so a
+        // failed call leaves both as they were.
+        if (!_isAdd)
         {
             ModelInfo.OnAddGoodsFavorite(_productModel.goods_commonid, keyVlue =>
             {
                 if (keyVlue.Key)
                 {
+                    _isAdd = true;
                     _Favorite("Icon_FullStart", "已收藏");
                 }
             });
@@ -253,6 +253,7 @@ public class ProductDetailsViewModel : MonoBehaviour
             {
                 if (keyValue.Key)
                 {
+                    _isAdd = false;
                     _Favorite("Icon_Start", "收藏");
                 }
             });
@@ -281,9 +282,9 @@ public class ProductDetailsViewModel : MonoBehaviour
     {
         _productModel.GetOriginalImage(image =>
         {
-            // An 8-pixel-wide image is taken as a placeholder; the already shown texture is reused
-            // instead.
-            if (image.width == 8)
+            // No image or an 8-pixel-wide one is taken as a placeholder; the already shown texture
+            // is reused instead.
+            if (image == null || image.width == 8)
             {
                 tex2D((Texture2D)_texture);
             }
@@ -345,9 +346,9 @@ public class ProductDetailsViewModel : MonoBehaviour
                 _effectImageParent.GetChild(i).gameObject.SetActive(true);
                 ProductEffectImage effectImage = _effectImageParent.GetChild(i).GetComponent<ProductEffectImage>();
                 effectImage.InitEffectImage(productModel, i);
-                // Adds a click handler on every call, so a reused view collects more than one
-                // handler per thumbnail.
-                UIEventListener.Get(_effectImageParent.GetChild(i).gameObject).onClick += g =>
+                // Replaces the click handler on every call, so a reused view keeps one handler per
+                // thumbnail.
+                UIEventListener.Get(_effectImageParent.GetChild(i).gameObject).onClick = g =>
                 {
                     effectImage.Select();
                     _InitBigEffectImage(effectImage._Index);
@@ -366,7 +367,6 @@ public class ProductDetailsViewModel : MonoBehaviour
     /// </summary>
     private void _InitBigEffectImage(int index)
     {
-        int trueCount = 0;
         _bigEffectImageParent.SetActive(true);
         for (int i = 0; i < 5; i++)
         {
@@ -378,7 +378,7 @@ public class ProductDetailsViewModel : MonoBehaviour
             {
                 _bigEffectImageList[i].gameObject.SetActive(true);
                 // Any tap on a large image clears all five textures and closes the gallery.
-                UIEventListener.Get(_bigEffectImageList[i].gameObject).onClick += g =>
+                UIEventListener.Get(_bigEffectImageList[i].gameObject).onClick = g =>
                 {
 
                     for (int j = 0; j < 5; j++)
@@ -387,10 +387,10 @@ public class ProductDetailsViewModel : MonoBehaviour
                     }
                     _bigEffectImageParent.gameObject.SetActive(false);
                 };
+                int trueCount = i;
                 _productModel.GetCaseImage(effectImageData[i], image =>
                 {
-                    // Textures go to slots in callback arrival order, so a slot may not match its
-                    // thumbnail if loads finish out of order.
+                    // Each texture goes to the slot of its own case, whatever order loads finish in.
                     _bigEffectImageList[trueCount].mainTexture = image;
                     _bigEffectImageList[trueCount].MakePixelPerfect();
                     // Wider than the clip region's aspect: fit by width; otherwise fit by height.
@@ -408,7 +408,6 @@ public class ProductDetailsViewModel : MonoBehaviour
                         _bigEffectImageList[trueCount].keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
                         _bigEffectImageList[trueCount].height = (int)_bigEffectImagePanel.baseClipRegion.w;
                     }
-                    trueCount++;
 
                 });
                 float offset = index * _bigEffectImagePanel.baseClipRegion.z;

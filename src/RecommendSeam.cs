@@ -13,7 +13,6 @@ public class RecommendSeam : MonoBehaviour
     
     public  void InfoSet(GoodsCommonItemModel product)
     {
-         int index = 0;
          product.GetSeamList(list =>
          {
              int listCount = list.Count;
@@ -24,14 +23,12 @@ public class RecommendSeam : MonoBehaviour
                  {
                      _seamImage[i].gameObject.SetActive(true);
                      _seamName[i].text = list[i].name;
-                     // Images are written to a counter advanced in callback order, not to slot i,
-                     // so if they arrive out of order an image can land under another product's
-                     // name.
+                     // Each image goes to its own product's slot, whatever order loads finish in.
+                     int index = i;
                      list[i].GetSeamImage(tex =>
                          {
                              _seamImage[index].mainTexture = tex;
                              _SetImageSize(_seamImage[index]);
-                             index++;
                          });
                  }
                  else
