@@ -101,10 +101,11 @@ public class Product : MonoBehaviour
     public void SetProductInfo(GoodsCommonItemModel productModel, int index)
     {
         _InitInfo(productModel, index);
-        // The placeholder set by _InitInfo stays if the download fails. A late callback can still
-        // overwrite a tile that has been reused for another product.
+        // The placeholder set by _InitInfo stays if the download fails. A late callback for a tile
+        // that has been reused for another product is dropped.
         productModel.GetThumbnail((image) =>
         {
+            if (_productModel != productModel) return;
             if (image == null)
             {
                 Debug.Log("未下载到产品！");
@@ -122,6 +123,7 @@ public class Product : MonoBehaviour
         _InitInfo(productModel, index);
         productModel.GetThumbnail_256((image) =>
         {
+            if (_productModel != productModel) return;
             if (image == null)
             {
                 Debug.Log("未下载到产品！");
@@ -331,6 +333,7 @@ public class Product : MonoBehaviour
     /// </summary>
     public void SetProductInfo(GoodsCommonItemModel product)
     {
+        _productModel = product;
         _Name.text = product.goods_name;
         // Fits by width first, then switches to height if the result is taller than the cell.
         product.GetImage_512((tex) =>
@@ -343,6 +346,9 @@ public class Product : MonoBehaviour
                 return;
             }
             _ProductImage.mainTexture = tex;
+            _ProductImage.keepAspectRatio = UIWidget.AspectRatioSource.Free;
+            _ProductImage.MakePixelPerfect();
+            _productAspect = _ProductImage.aspectRatio;
             _ProductImage.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
             _ProductImage.width = (int)_itemWidth;
             if (_ProductImage.height > _itemHeight)

@@ -127,9 +127,8 @@ public class ProductSeries : ItemInfo
         }
         _index = index;
         RollEffct();
-        // Only reached on wide screens, while _SetBox acts only when not wide, so the collider is
-        // never resized from this call.
-        if (com.sytelor.ResolutionUtility.IsWideScreen)
+        // Only reached when not wide, where _SetBox sizes the collider to the label.
+        if (!com.sytelor.ResolutionUtility.IsWideScreen)
         {
             _SetBox();
         }
