@@ -51,9 +51,10 @@ public class PassProduct : MonoBehaviour {
 	
 	public void InfoInit(GoodsCommonItemModel model){
 		// An open slot keeps its product when the incoming one has the same goods_common_use, so
-		// reopening with a same-use product does not overwrite a channel the user changed.
+		// reopening with a same-use product does not overwrite a channel the user changed; an open
+		// slot left empty takes the product.
 		if(_isOpen){
-			if(_productModel.goods_common_use == model.goods_common_use) return;
+			if(_productModel != null && _productModel.goods_common_use == model.goods_common_use) return;
 		}else{
 			_obj.SetActive(true);
 			_isOpen = true;

@@ -65,7 +65,7 @@ public class PavePassPanel : MonoBehaviour {
 			}
 			_passList[1].Select();
 			if(_passList[2]._passProduct == null || _passList[2]._passProduct.goods_common_use != String_Expand.AddOne(currentUse))
-				_passList[2].InfoSet(product);
+				_passList[2].InfoSet(null);
 			return;
 		}
 		_PassListSet(_currentPassNum, product, isNewUse);

@@ -81,8 +81,16 @@ public class RoomTests
     public void CornerBoardTakesTheThirdChannelBesideItsWholeBoard()
     {
         using var app = Room();
-        Assert.Contains("拿头直铺 金边拿头整板 | 金边拿头整板 | 金边拿头整板 | -", Lay(app, 3));
+        Assert.Contains("拿头直铺 金边拿头整板 | 金边拿头整板 | - | -", Lay(app, 3));
         Assert.Contains("拿头直铺 金边拿头整板 | 金边拿头整板 | 金边拿头转角 | -", Lay(app, 4));
+    }
+
+    [Fact]
+    public void AProductLaidAfterACornerBoardAloneFillsItsChannels()
+    {
+        using var app = Room();
+        Assert.Contains("拿头直铺 - | - | 金边拿头转角 | -", Lay(app, 4));
+        Assert.Contains("三色拼 月光米黄 300 | 月光米黄 300 | 月光米黄 300 | -", Lay(app, 2));
     }
 
     [Fact]
