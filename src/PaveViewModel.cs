@@ -69,7 +69,7 @@ public class PaveViewModel : MonoBehaviour
 
 			_SetPassProduct = (product) =>
 			{
-				if (productUse == useTail)
+				if (product.goods_common_use == useTail)
 				{
 					SetZhuZhuanPassInfo(product);
 				}
@@ -166,9 +166,8 @@ public class PaveViewModel : MonoBehaviour
 		if (paveModel == null)
 		{
 			Debug.Log("______ 铺贴样式为空 ");
+			return;
 		}
-		// A null paveModel is only logged here; the next line still reads display_channel_number
-		// from it.
 		PavingManager.PavingTypeItem = paveModel;
 
 		_passNum = int.Parse(paveModel.display_channel_number);
@@ -485,7 +484,7 @@ public class PaveViewModel : MonoBehaviour
 
 			int newIndex = (_currentIndex + 1) > 1 ? 0 : (_currentIndex + 1);
 			_pavePassProduct[newIndex].SelectPavePass();
-			_SwitchSetPassProduct(newIndex, productModel);
+			_SwitchSetPassProduct(_currentIndex, productModel);
 
 			_currentIndex++;
 		}
