@@ -55,7 +55,8 @@ public class BrickGap : MonoBehaviour
 
         model.GetSeamImage(tex =>
         {
-            _ImageSet(tex);
+            // A picture that arrives after the item was refilled with another model is dropped.
+            if (_mModel == model) _ImageSet(tex);
         });
     }
 
@@ -66,7 +67,7 @@ public class BrickGap : MonoBehaviour
         RollEffct1();
 
         model.GetProductThumbnail(tex => {
-            _ImageSet(tex);
+            if (_mModel == model) _ImageSet(tex);
         });
     }
 
@@ -121,24 +122,24 @@ public class BrickGap : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the border highlight when this instance is the last selected, since the model may
-    /// have changed.
+    /// The item that now shows the last selected id takes the border highlight and becomes the last
+    /// selected; the last selected one loses it when it now shows another id, since a recycled item
+    /// may have changed model.
     /// </summary>
     public void RollEffct()
     {
-        if (null != _last)
+        if (_id == _lastId)
         {
-            if (this == _last)
+            if (null != _last && this != _last)
             {
-                if (_id == _lastId)
-                {
-                    _border.alpha = 1f;
-                }
-                else
-                {
-                    _border.alpha = 0;
-                }
+                _last._Rest();
             }
+            _border.alpha = 1f;
+            _last = this;
+        }
+        else if (this == _last)
+        {
+            _border.alpha = 0;
         }
     }
 
@@ -169,20 +170,19 @@ public class BrickGap : MonoBehaviour
 
     public void RollEffct1()
     {
-        if (null != _last)
+        if (_id == _lastId)
         {
-            if (this == _last)
+            if (null != _last && this != _last)
             {
-                if (_id == _lastId)
-                {
-                    _border.color = Manager.ZG_41BEA0;
-                    _name.color = Manager.ZG_41BEA0;
-                }
-                else
-                {
-                    _Rest1();
-                }
+                _last._Rest1();
             }
+            _border.color = Manager.ZG_41BEA0;
+            _name.color = Manager.ZG_41BEA0;
+            _last = this;
+        }
+        else if (this == _last)
+        {
+            _Rest1();
         }
     }
 }
