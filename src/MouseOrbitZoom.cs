@@ -76,9 +76,9 @@ public class MouseOrbitZoom : MonoBehaviour
         _currentRotation = transform.rotation;
         _desiredRotation = transform.rotation;
 
-        // Seeds the orbit angles from the current axes, so the first input continues from the
-        // present view.
-        _xDeg = Vector3.Angle(Vector3.right, transform.right);
+        // Seeds the orbit angles from the current pose (the yaw signed, as Euler gives it back), so
+        // the first input continues from the present view.
+        _xDeg = transform.eulerAngles.y;
         _yDeg = Vector3.Angle(Vector3.up, transform.up);
     }
 
