@@ -76,10 +76,13 @@ public class PassProduct : MonoBehaviour {
 		_image.mainTexture = Manager.DefaultImage;
 		if(model == null) return;
 		model.GetThumbnail_256 ((tex)=>{
+			// A picture that arrives after the slot took another product is dropped.
+			if(_productModel != model) return;
 			if(tex == null){
 				Debug.Log ("没有产品图");
 				model.GetImage_512((image)=>{
 					if(image == null){Debug.Log("大图也没有");return;}
+					if(_productModel != model) return;
 					_image.mainTexture = image;
 				});
 				return;

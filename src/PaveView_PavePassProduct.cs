@@ -59,6 +59,8 @@ public class PaveView_PavePassProduct : MonoBehaviour
 		_productModel = productModel;
 
         productModel.GetThumbnail(image => {
+			// A picture that arrives after the slot took another product is dropped.
+			if (_productModel != productModel) return;
 			_productImage.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 			_productImage.mainTexture = image;
 			_productImage.MakePixelPerfect();

@@ -54,10 +54,11 @@ public class Paving : MonoBehaviour {
 		if(_last != null){_last._Rest();}
 		_pavingModel = model;
 		_name.text = model.name;
-		// The default image shows until the thumbnail arrives; a null thumbnail keeps the default.
+		// The default image shows until the thumbnail arrives; a null thumbnail keeps the default,
+		// and one that arrives after the item was refilled with another model is dropped.
 		_image.mainTexture = Manager.DefaultImage;
 		model.GetThumbnail((tex)=>{
-			if(tex != null){
+			if(tex != null && _pavingModel == model){
 				_image.mainTexture = tex;
 			}
 		});
