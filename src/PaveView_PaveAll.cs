@@ -191,9 +191,8 @@ public class PaveView_PaveAll : MonoBehaviour
 				Debug.LogError("这里应该不会进来了");
 				PavingManager.PavingTypeItem = null;
 				PopupsManager.ShowToast("该分类下没有铺贴样式，请切换下一个铺贴分类试试或修改后台数据！", 1.5f);
-				// Children are hidden only when more than one exists, so a single leftover item
-				// stays visible.
-				if (paveCount > 1)
+				// Every leftover child is hidden.
+				if (paveCount > 0)
 				{
 					for (int i = 0; i < paveCount; i++)
 					{
@@ -259,6 +258,7 @@ public class PaveView_PaveAll : MonoBehaviour
                             Debug.LogError("这里若来就是Bug");
 							_SetPaveModel(paveModel);
 						}
+						pave._isAddEvent = true;
 						UIEventListener.Get(tr.gameObject).onClick += g =>
                         {
                             PaveViewModel_PaveInOut._Instance.ClosePaveSeries();

@@ -124,6 +124,7 @@ public class PaveView_PaveForPhone : PaveView_Pave
 		{
 			_closePaveTypeAction();
 		}
+		_closePaveTypeAction = _NullMethod;
         _CloseHalfCircle();
         // Re-arms every step so the next QD selection behaves like the first.
         _openPaveGroupAction = OpenQDPaveGroup;

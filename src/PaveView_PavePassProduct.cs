@@ -34,8 +34,9 @@ public class PaveView_PavePassProduct : MonoBehaviour
 
 	void OnDestroy()
 	{
-        // Destroying any instance clears the shared selection, even when another one was selected.
-        _lastSelected = null;
+        // Only the selected instance clears the shared selection when it is destroyed.
+        if (_lastSelected == this)
+            _lastSelected = null;
 	}
 
 	public void SelectPavePass()

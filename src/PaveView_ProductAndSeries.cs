@@ -86,13 +86,14 @@ public class PaveView_ProductAndSeries : MonoBehaviour
                 Debug.Log("第一级系列数据为空!");
                 return;
             }
-            // From here on the first level shows exactly the server list; an empty list would make
-            // data.list[0] below throw.
+            // From here on the first level shows exactly the server list; an empty list has no first
+            // category to preload.
             _firstSeriesList = data.list;
 
             //实例化系列一
             _FirstList.SetItemInfo(_firstSeriesList.Count, FiestSeriesInfo, _ClickFirstSeries, _AddFirstSeriesComponent);
             // Preloads products of the first category; the callback body only logs.
+            if (data.list.Count < 1) return;
             ModelManager.GetCategoryProducts(data.list[0],(productList) =>{
                Debug.LogError("这里若来就是Bug");
             });

@@ -69,7 +69,8 @@ public class PaveView_SeriesForIpad : MonoBehaviour {
             _InvokeFirstSeriesTable();
             Invoke("_InvokeFirstSeriesTable",0.5f);
 
-            // Throws on an empty list; the products of the first category load one second later.
+            // An empty list has no first category; otherwise its products load one second later.
+            if (_data.list.Count < 1) return;
             _firstProductList = _data.list[0];
             Invoke("_InvokeInstFirstSeriesProduct",1);
         });

@@ -8,8 +8,8 @@ public class QDPaveType: MonoBehaviour {
     [SerializeField]
     private UILabel _typeName;
     /// <summary>
-    /// Static so the selection is shared across all entries; reset on destroy to avoid recolouring
-    /// a destroyed label.
+    /// Static so the selection is shared across all entries; reset when the selected entry is
+    /// destroyed, to avoid recolouring a destroyed label.
     /// </summary>
     public static QDPaveType _LastQDPaveType = null;
     private float _typeListPosY;
@@ -22,7 +22,8 @@ public class QDPaveType: MonoBehaviour {
 
     private void OnDestroy()
     {
-        _LastQDPaveType = null;
+        if (_LastQDPaveType == this)
+            _LastQDPaveType = null;
     }
 
     public void SetSelect()
