@@ -51,9 +51,10 @@ public class PassProduct : MonoBehaviour {
 	
 	public void InfoInit(GoodsCommonItemModel model){
 		// An open slot keeps its product when the incoming one has the same goods_common_use, so
-		// reopening with a same-use product does not overwrite a channel the user changed.
+		// reopening with a same-use product does not overwrite a channel the user changed; an open
+		// slot left empty takes the product.
 		if(_isOpen){
-			if(_productModel.goods_common_use == model.goods_common_use) return;
+			if(_productModel != null && _productModel.goods_common_use == model.goods_common_use) return;
 		}else{
 			_obj.SetActive(true);
 			_isOpen = true;
@@ -75,10 +76,13 @@ public class PassProduct : MonoBehaviour {
 		_image.mainTexture = Manager.DefaultImage;
 		if(model == null) return;
 		model.GetThumbnail_256 ((tex)=>{
+			// A picture that arrives after the slot took another product is dropped.
+			if(_productModel != model) return;
 			if(tex == null){
 				Debug.Log ("没有产品图");
 				model.GetImage_512((image)=>{
 					if(image == null){Debug.Log("大图也没有");return;}
+					if(_productModel != model) return;
 					_image.mainTexture = image;
 				});
 				return;
