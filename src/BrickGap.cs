@@ -122,24 +122,30 @@ public class BrickGap : MonoBehaviour
     }
 
     /// <summary>
-    /// The item that now shows the last selected id takes the border highlight and becomes the last
-    /// selected; the last selected one loses it when it now shows another id, since a recycled item
-    /// may have changed model.
+    /// Restores the border highlight when this instance is the last selected, since the model may
+    /// have changed; a recycled item that now shows the last selected id takes the highlight over.
     /// </summary>
     public void RollEffct()
     {
-        if (_id == _lastId)
+        if (null != _last)
         {
-            if (null != _last && this != _last)
+            if (this == _last)
             {
-                _last._Rest();
+                if (_id == _lastId)
+                {
+                    _border.alpha = 1f;
+                }
+                else
+                {
+                    _border.alpha = 0;
+                }
             }
+        }
+        if (this != _last && _id == _lastId)
+        {
+            if (null != _last) _last._Rest();
             _border.alpha = 1f;
             _last = this;
-        }
-        else if (this == _last)
-        {
-            _border.alpha = 0;
         }
     }
 
@@ -170,19 +176,27 @@ public class BrickGap : MonoBehaviour
 
     public void RollEffct1()
     {
-        if (_id == _lastId)
+        if (null != _last)
         {
-            if (null != _last && this != _last)
+            if (this == _last)
             {
-                _last._Rest1();
+                if (_id == _lastId)
+                {
+                    _border.color = Manager.ZG_41BEA0;
+                    _name.color = Manager.ZG_41BEA0;
+                }
+                else
+                {
+                    _Rest1();
+                }
             }
+        }
+        if (this != _last && _id == _lastId)
+        {
+            if (null != _last) _last._Rest1();
             _border.color = Manager.ZG_41BEA0;
             _name.color = Manager.ZG_41BEA0;
             _last = this;
-        }
-        else if (this == _last)
-        {
-            _Rest1();
         }
     }
 }

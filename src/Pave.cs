@@ -82,12 +82,13 @@ public class Pave : MonoBehaviour
 
         _paveModel = paveModel;
 
-        // A default image shows until the thumbnail loads; a null thumbnail keeps it.
+        // A default image shows until the thumbnail loads; a null thumbnail keeps it, and one that
+        // arrives after the item took another model is dropped.
         _paveImage.mainTexture = Manager.DefaultImage;
         _paveName.text = paveModel.name;
         paveModel.GetThumbnail((image) =>
         {
-            if (image != null)
+            if (image != null && _paveModel == paveModel)
             {
                 _paveImage.mainTexture = image;
             }
