@@ -145,10 +145,12 @@ public class CertificateViewModel : MonoBehaviour {
     {
         var info = itemList[item];
         info.LoadDefaultImage();
-        // The thumbnail may arrive after the item has been recycled for another index. The default
-        // image is loaded first so old content is never shown while it waits.
+        // The thumbnail may arrive after the item has been recycled for another index; it is then
+        // dropped. The default image is loaded first so old content is never shown while it waits.
+        info.Index = index;
         listData[index].GetThumbnail(image => { 
             if (image == null) image = Manager.DefaultImage;
+            if (info.Index != index) return;
             info.SetPictureInfo(image, listData[index].name, index);
         });
         info.RollEffct();

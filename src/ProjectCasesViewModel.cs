@@ -61,10 +61,14 @@ public class ProjectCasesViewModel : MonoBehaviour
         }
         // Shows the default image until the asynchronous thumbnail arrives.
         picInfo.LoadDefaultImage();
+        picInfo.Index = i;
         _projectCasesData[i].GetThumbnail((image =>
         {
             if(image==null)
                 Debug.Log("没有图片！");
+            // A thumbnail that arrives after the item was refilled for another row is dropped.
+            if (picInfo.Index != i)
+                return;
             picInfo.SetPictureInfo(image, _projectCasesData[i].name, i);
         }));
         picInfo.RollEffct();

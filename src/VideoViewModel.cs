@@ -73,15 +73,18 @@ public class VideoViewModel : MonoBehaviour {
       Debug.Log("没有视频数据！"); return;
     }
     picInfo.LoadDefaultImage();
+    // Item objects are reused by the wrap list, so each fill maps the object to the video it now
+    // shows.
+    _videlDataList[t.gameObject] = _videoData[i];
+    picInfo.Index = i;
     _videoData[i].GetThumbnail((image) => { 
       if (image == null)
       {
         Debug.Log("视频资源没有图片！");
       }
-      // Item objects are reused by the wrap list, so the first video bound to an object stays
-      // mapped to it.
-      if (!_videlDataList.ContainsKey(t.gameObject))
-        _videlDataList.Add(t.gameObject, _videoData[i]);
+      // A thumbnail that arrives after the object was refilled for another video is dropped.
+      if (picInfo.Index != i)
+        return;
       picInfo.SetPictureInfo(image, _videoData[i].name,i);
     });
     picInfo.RollEffct();
@@ -91,7 +94,6 @@ public class VideoViewModel : MonoBehaviour {
   void _ClickProduct(GameObject g)
   {
     g.GetComponent<PictureInfo>().SetBorderColor();
-    // Throws if tapped before the thumbnail callback has registered this object.
     _videlDataList[g].PlayVideo();
   }
   #endregion

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class CompanyTests
@@ -103,6 +104,32 @@ public class CompanyTests
         using var app = Company("click Tabs/Video", "wait 1");
         Assert.Contains("Name \"铺贴工艺\"", app.Show());
         Assert.Contains("OpenURL " + App.ServerAddress + "files/video/8.mp4", app.Do("click Item1"));
+    }
+
+    [Fact]
+    public void AVideoTappedBeforeItsThumbnailArrivesPlays()
+    {
+        using var app = Company("click Tabs/Video");
+        Assert.Contains("OpenURL " + App.ServerAddress + "files/video/8.mp4", app.Do("click Item1"));
+    }
+
+    [Fact]
+    public void AVideoScrolledIntoAReusedItemPlaysItself()
+    {
+        string video = "{\"id\":\"8\",\"name\":\"铺贴工艺\",\"category_id\":\"4\",\"thumb\":\"/files/resource/8_thumb.png\",\"image\":\"/files/resource/8.png\",\"video_url\":\"/files/video/8.mp4\"}";
+        using var app = CompanyWithData(video, string.Join(",", Enumerable.Range(8, 8).Select(i => video.Replace("8\"", i + "\"").Replace("8.mp4", i + ".mp4"))));
+        app.Do("click Tabs/Video", "wait 1", "drag Item0 0 1400", "wait 1");
+        Assert.Contains("Item0 [texture 256x256] [at 0,-1332]", app.Show());
+        Assert.Contains("OpenURL " + App.ServerAddress + "files/video/11.mp4", app.Do("click Item0"));
+    }
+
+    [Fact]
+    public void APictureTappedBeforeItsThumbnailArrivesOpensItself()
+    {
+        using (var app = Company("click Tabs/Certificate", "click Item1", "wait 1"))
+            Assert.Contains("Title \"质量体系认证\"", app.Show());
+        using (var app = Company("click Tabs/ProjectCases", "click Item1", "wait 1"))
+            Assert.Contains("Title \"商业广场地面\"", app.Show());
     }
 
     [Fact]
