@@ -161,6 +161,9 @@ public class DealerViewModel : MonoBehaviour {
         int childcount = _dealerAddressParent.childCount;
         if (childcount > 0) {
             for (int i = 0; i < childcount; i++) {
+                // Hidden at once, as the table leaves inactive children out and a destroy waits for
+                // the end of the frame.
+                _dealerAddressParent.GetChild(i).gameObject.SetActive(false);
                 Destroy(_dealerAddressParent.GetChild(i).gameObject);
             }
         }
