@@ -142,7 +142,9 @@ public class MoreViewModel : MonoBehaviour
         ModelManager.OnSync(() =>
         {
             _startSync = false;
-            _syncIcon.rotation = Quaternion.Euler(0, 0, 0);
+            // The icon is gone when the view was left during the sync.
+            if (_syncIcon != null)
+                _syncIcon.rotation = Quaternion.Euler(0, 0, 0);
             // Views built from old data are deleted once sync finishes so they reload.
             ViewManager.DeleView(ViewName.PaveView);
             ViewManager.DeleView(ViewName.SceneView);
