@@ -195,7 +195,7 @@ public class PictureInfo : ItemInfo
 
     /// <summary>
     /// After scrolling, a recycled tile that still shows its selected index gets one colour, one
-    /// that now shows other data gets another.
+    /// that now shows other data gets the normal one.
     /// </summary>
     public void RollEffct()
     {
@@ -209,7 +209,7 @@ public class PictureInfo : ItemInfo
                 }
                 else
                 {
-                    _selectItem[i]._PictureName.color = Manager.ZG_41BEA0;
+                    _selectItem[i]._PictureName.color = Manager.Color51;
                 }
             }
         }
