@@ -97,7 +97,7 @@ public class Control_Cate : MonoBehaviour
         // Must update before RestTween, which decides the outgoing direction from the new current
         // index.
         _CurrentIndex = _Index;
-        if (_LastView != null)
+        if (_LastView != null && _LastView != this)
         {
             _ColoseView = _LastView;
             RestTween(_LastView);

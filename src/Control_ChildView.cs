@@ -76,7 +76,7 @@ public class Control_ChildView : MonoBehaviour
         _ViewTweenPos.Play(true);
         // Set before RestTween so the old view slides away from the side the new one came in on.
         _CurrentIndex = _Index;
-        if (_LastView != null)
+        if (_LastView != null && _LastView != this)
         {
             _ColoseView = _LastView;
             RestTween(_LastView);
