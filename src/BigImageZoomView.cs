@@ -46,9 +46,7 @@ public class BigImageZoomView : MonoBehaviour
         _MainTex.aspectRatio = ratio;
         _MainTex.width = width;
         _StartWidth = width;
-        // The multiple is overwritten with the width itself, so the maximum becomes width squared;
-        // e.g. 800 gives 640000.
-        _Multiple = width;
+        // The maximum is the configured multiple of the starting width; e.g. 800 gives 4000.
         _MaxWidth = width * _Multiple;
         _MainTex.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
         _MainTex.gameObject.SetActive(true);

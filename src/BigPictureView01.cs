@@ -120,7 +120,9 @@ public class BigPictureView01 : MonoBehaviour {
     /// </summary>
     /// <param name="sizeNum"></param>
     private void SetImageSize(int sizeNum) {
-        // The size step is applied through BigPicture every frame and then clamped.
+        // The size step is cut to the width range and applied through BigPicture every frame, so the
+        // collider and the neighbour move only as far as the picture grows.
+        sizeNum = Mathf.Clamp(sizeNum, _MinWidth - MainTexeure.width, _MaxWidth - MainTexeure.width);
         _Picture.SetTextureSize = sizeNum;
 
         // 设置大小限制
@@ -139,6 +141,7 @@ public class BigPictureView01 : MonoBehaviour {
         if(texWidth > _PanelRegion.x) {
             if(texHeight > _PanelRegion.y) //拉伸自适应
             {
+                _ScrollView.movement = UIScrollView.Movement.Unrestricted;
                 Adapt(px, texWidth, _PanelRegion.x, AdaptX);
                 Adapt(py, texHeight, _PanelRegion.y, AdaptY);
             }
@@ -156,6 +159,7 @@ public class BigPictureView01 : MonoBehaviour {
             _Panel.transform.localPosition = new Vector3(0, _Panel.transform.localPosition.y, 0f);
             _Panel.clipOffset = new Vector2(0, _Panel.clipOffset.y);
             Adapt(py, texHeight, _PanelRegion.y, AdaptY);
+            _ScrollView.movement = UIScrollView.Movement.Vertical;
         }
         else//缩放
                 {

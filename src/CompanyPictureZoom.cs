@@ -75,10 +75,10 @@ public class CompanyPictureZoom : MonoBehaviour {
         float tempScale = 1;
         //以宽度为准
         if(inTexRatio > _UITex.aspectRatio) {
-            tempScale = inHeight / (float)_originalHeight;
+            tempScale = tex2D.height / (float)inHeight;
         } else  //以长度为准
           {
-            tempScale = inWidth / (float)_originalWidth;
+            tempScale = tex2D.width / (float)inWidth;
         }
 
         // With play false, the same tweens run backwards.

@@ -24,7 +24,7 @@ public class SetBigPictureListItemPos : MonoBehaviour
 
         // E.g. index 7 with 3 items uses slot 1, centred at 7 * itemDistance.
         int centerItemIndex = index % _bigPictureListItem.Count;
-        float centerPos = centerItemIndex * itemDistance;
+        float centerPos = index * itemDistance;
 
 
         // Moves the panel and clip offset together so the view centres without scrolling.
