@@ -76,7 +76,8 @@ public class FullShotImage : MonoBehaviour
 		_image.mainTexture = Manager.DefaultImage;
 		model.GetThumbnail ((Texture2D tex) =>
 		{
-			if (null != tex)
+			// A thumbnail that arrives after the cell was refilled with another panorama is dropped.
+			if (null != tex && _itemModel == model)
 			{
 				_image.mainTexture = tex;
 			}

@@ -63,10 +63,14 @@ public class QualificationsViewModel : MonoBehaviour
             return;
         }
         picInfo.LoadDefaultImage();
+        picInfo.Index = i;
         _qualificationsData[i].GetThumbnail((image =>
         {
             if (image == null)
                 Debug.Log("施工资质没有图片！");
+            // A thumbnail that arrives after the item was refilled for another row is dropped.
+            if (picInfo.Index != i)
+                return;
            picInfo.SetPictureInfo(image, _qualificationsData[i].name, i);
         }));
         picInfo.RollEffct();

@@ -157,6 +157,8 @@ public class SceneImage : ItemInfo
 
         sceneModel.GetThumbnail(image =>
         {
+            // A thumbnail that arrives after the item was refilled with another scene is dropped.
+            if (_roomSceneItemModel != sceneModel) return;
             if (image != null)
             {
                 _mainImage.mainTexture = image;
@@ -187,6 +189,7 @@ public class SceneImage : ItemInfo
         _720Tag.alpha = 0;
         sceneModel.GetThumbnail(image =>
         {
+            if (_houseSceneItemModel != sceneModel) return;
             if (image != null)
             {
                 _mainImage.mainTexture = image;
