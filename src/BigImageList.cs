@@ -392,7 +392,6 @@ public class BigImageList : MonoBehaviour
         // The list index comes from the item's x position, so items must sit at exact multiples of
         // _panelWidth; e.g. x = 3840 gives 2.
         int index = (int)(t.localPosition.x / _panelWidth);
-        _pictureName.text = _smartProductList[i].name;
         _smartProductList[index].GetImage((image) =>
         {
             if (image == null)
