@@ -172,7 +172,7 @@ public class CalculatorViewModel : MonoBehaviour {
         AddEvent();
         // The delegates are set in Start. TotalResultDel and TotalCostDel read before Start are
         // null.
-        _tileResultDel = OnTitleNum;
+        _tileResultDel = OnTileNum;
         _costResultDel = OnCost;
     }
     #endregion
@@ -248,21 +248,21 @@ public class CalculatorViewModel : MonoBehaviour {
     /// <summary>
     /// 输入板块块数
     /// </summary>
-    private void OnTitleNum() {
+    private void OnTileNum() {
         // Rounds up to a tenth. For 4 x 3 at 5%, 12.6*10 = 126, which stays 12.6. An area of 12.61
         // gives 126.1, rounded up to 127, so 12.7. The factor is a single-precision 0.1, and Round
         // to one decimal removes its error. The tenths are rounded to 9 decimals before rounding up,
         // so that binary error (4 * 3 * 1.05 * 10 = 126.00000000000001) does not add a tenth.
-        double titleNum = System.Math.Round(System.Math.Ceiling(System.Math.Round(HouseLength * HouseWidth * (1 + AttritionRate) * 10, 9)) * 0.100000001490116119384765625, 1);
-        _totalTile.text = titleNum.ToString();
-        _totalTileNum = titleNum;
+        double tileNum = System.Math.Round(System.Math.Ceiling(System.Math.Round(HouseLength * HouseWidth * (1 + AttritionRate) * 10, 9)) * 0.100000001490116119384765625, 1);
+        _totalTile.text = tileNum.ToString();
+        _totalTileNum = tileNum;
     }
 
     /// <summary>
     /// 输入板块价钱
     /// </summary>
     private void OnCost() {
-        // Uses the last tile count, so OnTitleNum must run first. OnResult keeps that order.
+        // Uses the last tile count, so OnTileNum must run first. OnResult keeps that order.
         _totalPrice.text = (_totalTileNum * ProductPrice).ToString("0.0");
     }
 
@@ -271,7 +271,7 @@ public class CalculatorViewModel : MonoBehaviour {
     /// </summary>
     private void OnResult(ref double oddNum, double newNum) {
         if(oddNum != newNum) {
-            OnTitleNum();
+            OnTileNum();
             OnCost();
             oddNum = newNum;
         }
