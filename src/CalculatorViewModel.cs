@@ -269,11 +269,11 @@ public class CalculatorViewModel : MonoBehaviour {
     /// <summary>
     /// Recomputes only on a change and then stores newNum in the caller's field.
     /// </summary>
-    private void OnResult(ref double oddNum, double newNum) {
-        if(oddNum != newNum) {
+    private void OnResult(ref double oldNum, double newNum) {
+        if(oldNum != newNum) {
             OnTileNum();
             OnCost();
-            oddNum = newNum;
+            oldNum = newNum;
         }
 
     }
