@@ -253,7 +253,7 @@ public class CalculatorViewModel : MonoBehaviour {
         // gives 126.1, rounded up to 127, so 12.7. The factor is a single-precision 0.1, and Round
         // to one decimal removes its error. The tenths are rounded to 9 decimals before rounding up,
         // so that binary error (4 * 3 * 1.05 * 10 = 126.00000000000001) does not add a tenth.
-        double tileNum = System.Math.Round(System.Math.Ceiling(System.Math.Round(HouseLength * HouseWidth * (1 + AttritionRate) * 10, 9)) * 0.100000001490116119384765625, 1);
+        double tileNum = System.Math.Round(System.Math.Ceiling(System.Math.Round(HouseLength * HouseWidth * (1 + AttritionRate) * 10, 9)) * 0.1f, 1);
         _totalTile.text = tileNum.ToString();
         _totalTileNum = tileNum;
     }
