@@ -55,10 +55,10 @@ public class UIInput_DisableKeyboard : UIInput
 				if (ch < ' ') continue;
 
 				// Remove emoticons
-				if (ch == 63232) continue;
-				if (ch == 63233) continue;
-				if (ch == 63234) continue;
-				if (ch == 63235) continue;
+				if (ch == '\uF700') continue;
+				if (ch == '\uF701') continue;
+				if (ch == '\uF702') continue;
+				if (ch == '\uF703') continue;
 
 				Insert(ch.ToString());
 			}
