@@ -144,7 +144,7 @@ public class MoreViewModel : MonoBehaviour
             _startSync = false;
             // The icon is gone when the view was left during the sync.
             if (_syncIcon != null)
-                _syncIcon.rotation = Quaternion.Euler(0, 0, 0);
+                _syncIcon.rotation = Quaternion.identity;
             // Views built from old data are deleted once sync finishes so they reload.
             ViewManager.DeleView(ViewName.PaveView);
             ViewManager.DeleView(ViewName.SceneView);
