@@ -134,10 +134,10 @@ public class PictureZoomView : MonoBehaviour
         _tweenPos.Play(true);
 
         // Scale is the source size divided by 100, and the target is 1.5 times that.
-        var scaleFrom = uiTex.width * 0.01f;
-        var scaleTo = uiTex.height * 0.01f;
-        _tweenScale.from = new Vector3(scaleFrom, scaleTo);
-        _tweenScale.to = new Vector3(scaleFrom * 1.5f, scaleTo * 1.5f, 1);
+        var scaleX = uiTex.width * 0.01f;
+        var scaleY = uiTex.height * 0.01f;
+        _tweenScale.from = new Vector3(scaleX, scaleY);
+        _tweenScale.to = new Vector3(scaleX * 1.5f, scaleY * 1.5f, 1);
         _tweenScale.Play(true);
 
         _tweenAlpha_Bg.Play(true);
