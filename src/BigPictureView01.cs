@@ -176,15 +176,15 @@ public class BigPictureView01 : MonoBehaviour {
         // 200, so pos 250 is pulled back to 200.
         float viewport = (texSize - region) * 0.5f;
         if(pos > 0) {
-            float num1 = pos - viewport;
-            if(num1 > 0) {
-                adapt(pos - num1);
+            float overshoot = pos - viewport;
+            if(overshoot > 0) {
+                adapt(pos - overshoot);
             }
         }
         else {
-            float num2 = -pos - viewport;
-            if(num2 > 0) {
-                adapt(pos + num2);
+            float overshoot = -pos - viewport;
+            if(overshoot > 0) {
+                adapt(pos + overshoot);
             }
         }
 
