@@ -202,10 +202,10 @@ public class BigImageList : MonoBehaviour
         tex.keepAspectRatio = UIWidget.AspectRatioSource.Free;
         // uiTex must be non-null here even though it defaults to null; the tapped thumbnail sets
         // the starting size.
-        Texture one = uiTex.mainTexture;
-        tex.mainTexture = one;
+        Texture thumbnail = uiTex.mainTexture;
+        tex.mainTexture = thumbnail;
         // Textures 10 pixels wide or less are treated as placeholders and shown square.
-        if (one.width > 10)
+        if (thumbnail.width > 10)
             tex.MakePixelPerfect();
         else
             tex.aspectRatio = 1;
@@ -224,11 +224,11 @@ public class BigImageList : MonoBehaviour
             else
             {
                 tex.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
-                int texx = _GetImageSize(tex.aspectRatio, image);
+                int texWidth = _GetImageSize(tex.aspectRatio, image);
 
                 // Starts growing from the current width to the fitted width, one step per
                 // FixedUpdate.
-                _SpreadPicture(tex, tex.width, texx);
+                _SpreadPicture(tex, tex.width, texWidth);
             }
             tex.mainTexture = image;
 
