@@ -180,8 +180,8 @@ public class BigPicture : MonoBehaviour
             }
             else if (value < 0)
             {
-                float f = RightBorder - _RightPicture.LeftBorder;
-                _RightPicture.RestPos(f);
+                float gap = RightBorder - _RightPicture.LeftBorder;
+                _RightPicture.RestPos(gap);
             }
         }
     }
