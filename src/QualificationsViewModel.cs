@@ -135,9 +135,9 @@ public class QualificationsViewModel : MonoBehaviour
     /// </summary>
     private Transform _BackToList(int index, WrapContent list, Dictionary<GameObject, PictureInfo> listDic)
     {
-        Transform temp = list.ItemList[index % list.ItemList.Count];
-        list.BackToList(index, temp);
-        listDic[temp.gameObject].SetBorderColor();
-        return temp;
+        Transform item = list.ItemList[index % list.ItemList.Count];
+        list.BackToList(index, item);
+        listDic[item.gameObject].SetBorderColor();
+        return item;
     }
 }
