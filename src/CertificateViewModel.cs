@@ -83,11 +83,11 @@ public class CertificateViewModel : MonoBehaviour {
     // 荣誉证书点击
     private void _ClickCate(GameObject g)
     {
-        var t = g.GetComponent<PictureInfo>();
+        var info = g.GetComponent<PictureInfo>();
 
-        t.SetBorderColor();
-        // t.Index is the data index set by _SetItemInfo, not the pool slot.
-        _OpenBigPictureList(t.UITex, g.transform, t.Index, ref _cateDataList, BackToCateList);
+        info.SetBorderColor();
+        // info.Index is the data index set by _SetItemInfo, not the pool slot.
+        _OpenBigPictureList(info.UITex, g.transform, info.Index, ref _cateDataList, BackToCateList);
     }
 
     private void _InstListInfo(int listIndex, CompanyResourceCategoryItemModel dataCategory, System.Action<List<CompanyResourceItemModel>> listData)
