@@ -132,18 +132,18 @@ public class BigImageZoomView : MonoBehaviour
         float dif = (texSize - region) * 0.5f;
         if (pos > 0)
         {
-            float dif1 = pos - dif;
-            if (dif1 > 0)
+            float overshoot = pos - dif;
+            if (overshoot > 0)
             {
-                adapt(pos - dif1);
+                adapt(pos - overshoot);
             }
         }
         else
         {
-            float dif1 = (-pos) - dif;
-            if (dif1 > 0)
+            float overshoot = (-pos) - dif;
+            if (overshoot > 0)
             {
-                adapt(pos + dif1);
+                adapt(pos + overshoot);
             }
         }
     }
