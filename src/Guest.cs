@@ -112,8 +112,8 @@ public class Guest : MonoBehaviour {
     private void _OnInvike(GameObject g) {
         // A null tryout item counts as off, so a tap requests a trial instead of asking to cancel
         // one.
-        bool Ornoty = _guestModel.tryoutItem == null ? false : _guestModel.tryoutItem.IsEnabled();
-        if (Ornoty) {
+        bool isTryoutEnabled = _guestModel.tryoutItem == null ? false : _guestModel.tryoutItem.IsEnabled();
+        if (isTryoutEnabled) {
             PopupsManager.ShowConfirm("取消客户 " + _guestModel.guest_name + " 的体验", "确认", "取消", () => {
                 _CloseTryout();
                 PopupsManager.Close();
