@@ -67,17 +67,17 @@ public class CustomerViewModel : MonoBehaviour {
     /// </summary>
     private void _InstGuest(List<GuestItemModel> guestList)
     {
-        int count1 = _guestListParent.childCount;
+        int rowCount = _guestListParent.childCount;
         // 数据数
-        int count2 = guestList.Count;
+        int guestCount = guestList.Count;
 
         // 数据数大于或等于物体数
-        if(count2 >= count1)
+        if(guestCount >= rowCount)
         {
-            for (int i = 0; i < count2; i++)
+            for (int i = 0; i < guestCount; i++)
             {
                 // 小于，填充数据
-                if (i < count1)
+                if (i < rowCount)
                 {
                     Transform tf0 = _guestListParent.GetChild(i);
                     tf0.gameObject.SetActive(true);
@@ -99,11 +99,11 @@ public class CustomerViewModel : MonoBehaviour {
         // 数据数量小于物体数
         else
         {
-            for (int i = 0; i < count1; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 Transform tf0 = _guestListParent.GetChild(i);
                 // 小于，填充数据
-                if (i < count2)
+                if (i < guestCount)
                 {
                     tf0.gameObject.SetActive(true);
                     tf0.GetComponent<Guest>().SetGuestInfo(guestList[i], i);
