@@ -49,8 +49,8 @@ public class CustomerViewModel : MonoBehaviour {
                 _guestListParent.gameObject.SetActive(false);
                 return;
             }
-            var c = result.Value;
-            if(c == null || c.list == null || c.list.Count < 1)
+            var response = result.Value;
+            if(response == null || response.list == null || response.list.Count < 1)
             {
                 PopupsManager.ShowToast("没有客户数据！", 2);
                 _guestListParent.gameObject.SetActive(false);
@@ -154,9 +154,9 @@ public class CustomerViewModel : MonoBehaviour {
                 PopupsManager.ShowToast("获取客户失败！", 2);
                 return;
             }
-            var c = result.Value;
+            var response = result.Value;
             // An empty result only toasts and keeps the previous rows shown.
-            if (c == null || c.list == null || c.list.Count < 1)
+            if (response == null || response.list == null || response.list.Count < 1)
             {
                 PopupsManager.ShowToast("没有客户数据！", 2);
                 return;
