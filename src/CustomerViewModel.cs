@@ -163,7 +163,7 @@ public class CustomerViewModel : MonoBehaviour {
             }
 
             var list = result.Value.list;
-            List<GuestItemModel> list1 = new List<GuestItemModel>();
+            List<GuestItemModel> matches = new List<GuestItemModel>();
             foreach (var cell in list)
             {
                 // Substring match on name first, then phone, with continue so a guest is added
@@ -171,17 +171,17 @@ public class CustomerViewModel : MonoBehaviour {
                 // phone throws.
                 if (cell.guest_name.Contains(_search.value))
                 {
-                    list1.Add(cell);
+                    matches.Add(cell);
                     continue;
                 }
                 if (cell.guest_mobile.Contains(_search.value))
                 {
-                    list1.Add(cell);
+                    matches.Add(cell);
                     continue;
                 }
             }
             _guestListParent.gameObject.SetActive(true);
-            _InstGuest(list1);
+            _InstGuest(matches);
         });
     }
 
