@@ -122,15 +122,15 @@ public class CustomerViewModel : MonoBehaviour {
     public void AddGuest(GuestItemModel guestModel)
     {
         _guestListParent.gameObject.SetActive(true);
-        Guest _Guest = Instantiate(_guestPrefab);
-        Transform tf = _Guest.transform;
+        Guest guest = Instantiate(_guestPrefab);
+        Transform tf = guest.transform;
         tf.parent = _guestListParent;
         tf.localScale = Vector3.one;
         tf.localPosition = Vector3.zero;
         // The new guest is given index 0 and the grid is not repositioned here. How it is placed
         // is left to Guest.OnAddGuest.
-        _Guest.SetGuestInfo(guestModel, 0);
-        _Guest.OnAddGuest();
+        guest.SetGuestInfo(guestModel, 0);
+        guest.OnAddGuest();
     }
 
     private void _OnBack(GameObject g)
