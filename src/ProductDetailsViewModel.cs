@@ -387,26 +387,26 @@ public class ProductDetailsViewModel : MonoBehaviour
                     }
                     _bigEffectImageParent.gameObject.SetActive(false);
                 };
-                int trueCount = i;
+                int caseIndex = i;
                 _productModel.GetCaseImage(effectImageData[i], image =>
                 {
                     // Each texture goes to the slot of its own case, whatever order loads finish in.
-                    _bigEffectImageList[trueCount].mainTexture = image;
-                    _bigEffectImageList[trueCount].MakePixelPerfect();
+                    _bigEffectImageList[caseIndex].mainTexture = image;
+                    _bigEffectImageList[caseIndex].MakePixelPerfect();
                     // Wider than the clip region's aspect: fit by width; otherwise fit by height.
                     // Only images larger than the region are shrunk.
-                    if (_bigEffectImageList[trueCount].aspectRatio > _bigEffectImagePanel.baseClipRegion.z / _bigEffectImagePanel.baseClipRegion.w)
+                    if (_bigEffectImageList[caseIndex].aspectRatio > _bigEffectImagePanel.baseClipRegion.z / _bigEffectImagePanel.baseClipRegion.w)
                     {
-                        if (_bigEffectImageList[trueCount].width > _bigEffectImagePanel.baseClipRegion.z)
+                        if (_bigEffectImageList[caseIndex].width > _bigEffectImagePanel.baseClipRegion.z)
                         {
-                            _bigEffectImageList[trueCount].keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
-                            _bigEffectImageList[trueCount].width = (int)_bigEffectImagePanel.baseClipRegion.z;
+                            _bigEffectImageList[caseIndex].keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
+                            _bigEffectImageList[caseIndex].width = (int)_bigEffectImagePanel.baseClipRegion.z;
                         }
                     }
-                    else if (_bigEffectImageList[trueCount].height > _bigEffectImagePanel.baseClipRegion.w)
+                    else if (_bigEffectImageList[caseIndex].height > _bigEffectImagePanel.baseClipRegion.w)
                     {
-                        _bigEffectImageList[trueCount].keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
-                        _bigEffectImageList[trueCount].height = (int)_bigEffectImagePanel.baseClipRegion.w;
+                        _bigEffectImageList[caseIndex].keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
+                        _bigEffectImageList[caseIndex].height = (int)_bigEffectImagePanel.baseClipRegion.w;
                     }
 
                 });
