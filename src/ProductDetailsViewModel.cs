@@ -269,7 +269,7 @@ public class ProductDetailsViewModel : MonoBehaviour
     private void _GotoSceneListView(GameObject g)
     {
         ViewManager.HideView(ViewName.ProductDetails);
-        ViewManager.ShowView(ViewName.SceneView, default(Vector3));
+        ViewManager.ShowView(ViewName.SceneView, Vector3.zero);
     }
 
 
@@ -296,7 +296,7 @@ public class ProductDetailsViewModel : MonoBehaviour
     private Texture _texture;
     private void _OpenBigImage(Texture tex2D)
     {
-        Transform view = ViewManager.ShowView(ViewName.FullScreenBigImageView, default(Vector3));
+        Transform view = ViewManager.ShowView(ViewName.FullScreenBigImageView, Vector3.zero);
         _texture = tex2D;
         if (_fullScreenImage == null)
         {
