@@ -150,7 +150,7 @@ public class ProductContainerViewModel : MonoBehaviour
 
     private void _OpenBigImage(Texture tex2D, UITexture uiTex)
     {
-        Transform view = ViewManager.ShowView(ViewName.FullScreenBigImageView, default(Vector3));
+        Transform view = ViewManager.ShowView(ViewName.FullScreenBigImageView, Vector3.zero);
         _texture = tex2D;
         if (_fullScreenImage == null)
         {
@@ -223,7 +223,7 @@ public class ProductContainerViewModel : MonoBehaviour
 
     private void _OnBack(GameObject g)
     {
-        ViewManager.ShowView(ViewName.HomeView, default(Vector3));
+        ViewManager.ShowView(ViewName.HomeView, Vector3.zero);
         ViewManager.DeleView(ViewName.ProductContainerView);
     }
 
