@@ -167,16 +167,16 @@ public class ProductContainerViewModel : MonoBehaviour
     /// Hands the full-size image to the viewer; no image or an 8-pixel-wide result is treated as a
     /// placeholder and the grid texture is shown instead.
     /// </summary>
-    public void LoadOriginalImage1(System.Action<Texture2D> tex2D)
+    public void LoadOriginalImage1(System.Action<Texture2D> callback)
     {
         _brickGapModel.GetProductImage(image =>
         {
             if (image == null || image.width == 8)
             {
-                tex2D((Texture2D)_texture);
+                callback((Texture2D)_texture);
             }
             else if (image != null)
-                tex2D(image);}
+                callback(image);}
         );
     }
 
