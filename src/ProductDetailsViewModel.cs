@@ -278,7 +278,7 @@ public class ProductDetailsViewModel : MonoBehaviour
         Application.OpenURL(_productModel.goods_url);
     }
 
-    public void LoadOriginalImage1(System.Action<Texture2D> tex2D)
+    public void LoadOriginalImage1(System.Action<Texture2D> callback)
     {
         _productModel.GetOriginalImage(image =>
         {
@@ -286,10 +286,10 @@ public class ProductDetailsViewModel : MonoBehaviour
             // is reused instead.
             if (image == null || image.width == 8)
             {
-                tex2D((Texture2D)_texture);
+                callback((Texture2D)_texture);
             }
             else if (image != null)
-                tex2D(image);
+                callback(image);
         });
     }
 
