@@ -490,18 +490,18 @@ public class FullScreenBigImageZoom : MonoBehaviour
 
         if (pos > 0)
         {
-            float c = pos - size;
-            if (c > 0)
+            float overshoot = pos - size;
+            if (overshoot > 0)
             {
-                adapt(pos - c);
+                adapt(pos - overshoot);
             }
         }
         else
         {
-            float d = -pos - size;
-            if (d > 0)
+            float overshoot = -pos - size;
+            if (overshoot > 0)
             {
-                adapt(pos + d);
+                adapt(pos + overshoot);
             }
         }
     }
