@@ -49,8 +49,8 @@ public class CustomerViewModel : MonoBehaviour {
                 _guestListParent.gameObject.SetActive(false);
                 return;
             }
-            var c = result.Value;
-            if(c == null || c.list == null || c.list.Count < 1)
+            var response = result.Value;
+            if(response == null || response.list == null || response.list.Count < 1)
             {
                 PopupsManager.ShowToast("没有客户数据！", 2);
                 _guestListParent.gameObject.SetActive(false);
@@ -67,17 +67,17 @@ public class CustomerViewModel : MonoBehaviour {
     /// </summary>
     private void _InstGuest(List<GuestItemModel> guestList)
     {
-        int count1 = _guestListParent.childCount;
+        int rowCount = _guestListParent.childCount;
         // 数据数
-        int count2 = guestList.Count;
+        int guestCount = guestList.Count;
 
         // 数据数大于或等于物体数
-        if(count2 >= count1)
+        if(guestCount >= rowCount)
         {
-            for (int i = 0; i < count2; i++)
+            for (int i = 0; i < guestCount; i++)
             {
                 // 小于，填充数据
-                if (i < count1)
+                if (i < rowCount)
                 {
                     Transform tf0 = _guestListParent.GetChild(i);
                     tf0.gameObject.SetActive(true);
@@ -99,11 +99,11 @@ public class CustomerViewModel : MonoBehaviour {
         // 数据数量小于物体数
         else
         {
-            for (int i = 0; i < count1; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 Transform tf0 = _guestListParent.GetChild(i);
                 // 小于，填充数据
-                if (i < count2)
+                if (i < guestCount)
                 {
                     tf0.gameObject.SetActive(true);
                     tf0.GetComponent<Guest>().SetGuestInfo(guestList[i], i);
@@ -122,15 +122,15 @@ public class CustomerViewModel : MonoBehaviour {
     public void AddGuest(GuestItemModel guestModel)
     {
         _guestListParent.gameObject.SetActive(true);
-        Guest _Guest = Instantiate(_guestPrefab);
-        Transform tf = _Guest.transform;
+        Guest guest = Instantiate(_guestPrefab);
+        Transform tf = guest.transform;
         tf.parent = _guestListParent;
         tf.localScale = Vector3.one;
         tf.localPosition = Vector3.zero;
         // The new guest is given index 0 and the grid is not repositioned here. How it is placed
         // is left to Guest.OnAddGuest.
-        _Guest.SetGuestInfo(guestModel, 0);
-        _Guest.OnAddGuest();
+        guest.SetGuestInfo(guestModel, 0);
+        guest.OnAddGuest();
     }
 
     private void _OnBack(GameObject g)
@@ -154,16 +154,16 @@ public class CustomerViewModel : MonoBehaviour {
                 PopupsManager.ShowToast("获取客户失败！", 2);
                 return;
             }
-            var c = result.Value;
+            var response = result.Value;
             // An empty result only toasts and keeps the previous rows shown.
-            if (c == null || c.list == null || c.list.Count < 1)
+            if (response == null || response.list == null || response.list.Count < 1)
             {
                 PopupsManager.ShowToast("没有客户数据！", 2);
                 return;
             }
 
             var list = result.Value.list;
-            List<GuestItemModel> list1 = new List<GuestItemModel>();
+            List<GuestItemModel> matches = new List<GuestItemModel>();
             foreach (var cell in list)
             {
                 // Substring match on name first, then phone, with continue so a guest is added
@@ -171,17 +171,17 @@ public class CustomerViewModel : MonoBehaviour {
                 // phone throws.
                 if (cell.guest_name.Contains(_search.value))
                 {
-                    list1.Add(cell);
+                    matches.Add(cell);
                     continue;
                 }
                 if (cell.guest_mobile.Contains(_search.value))
                 {
-                    list1.Add(cell);
+                    matches.Add(cell);
                     continue;
                 }
             }
             _guestListParent.gameObject.SetActive(true);
-            _InstGuest(list1);
+            _InstGuest(matches);
         });
     }
 
