@@ -879,16 +879,16 @@ public class SceneViewModel : MonoBehaviour
 				return;
 			}
 			
-			int spaceCount = rspModel.list.Count;
+			int styleCount = rspModel.list.Count;
 			
 			_ClearChild (_StyleTypeParent.transform);
 
-			for (int i = 0, iMax = spaceCount; i < iMax; i++) {
+			for (int i = 0, iMax = styleCount; i < iMax; i++) {
 				
-				SceneType spaceItem = InstSceneType (_StyleTypeParent.transform, _ClickStyleBtn, ref _styleItemList);
-				spaceItem.SetInfo (rspModel.list [i].name, rspModel.list [i].id, 2);
+				SceneType styleItem = InstSceneType (_StyleTypeParent.transform, _ClickStyleBtn, ref _styleItemList);
+				styleItem.SetInfo (rspModel.list [i].name, rspModel.list [i].id, 2);
 				if (i == 0) {
-					spaceItem.OnSelectType (null);
+					styleItem.OnSelectType (null);
 				}
 			}
 
