@@ -11,11 +11,11 @@ public class LightPanel : MonoBehaviour
 
     void OnEnable()
     {
-        float f = ShaderUtility.GlobalLightIntensity;
-        Debug.Log("亮度： " + f);
-        _slider.value = f;
+        float intensity = ShaderUtility.GlobalLightIntensity;
+        Debug.Log("亮度： " + intensity);
+        _slider.value = intensity;
         // The 0 to 1 intensity is shown as a truncated percentage, for example 0.756 becomes 75.
-        _sliderValue.text = ((int)(f * 100)).ToString();
+        _sliderValue.text = ((int)(intensity * 100)).ToString();
 
         // Added on every enable, and EventDelegate.Add skips a delegate already in the list, so
         // toggling the panel does not stack handlers.
