@@ -56,11 +56,11 @@ public class BrickColor : MonoBehaviour {
 	public static void SetSelect(Color32 color)
 	{
 		// Matches on RGB only and ignores alpha, so a key differing only in alpha still selects.
-		foreach(Color32 b in _allBrickColor.Keys)
+		foreach(Color32 key in _allBrickColor.Keys)
 		{
-			if(_EqualColor(color, b))
+			if(_EqualColor(color, key))
 			{
-				_allBrickColor[b]._SelectUI();
+				_allBrickColor[key]._SelectUI();
 				break;
 			}
 		}
