@@ -49,9 +49,9 @@ public class AreaSwitch : MonoBehaviour {
 
     void OnClick() {
         // Flips the shared state, then redraws from the new value.
-        bool isCancle = !PavingAreaUtility.IsShow(_areaType);
-        PavingAreaUtility.Show(_areaType, isCancle);
-        _SwitchSelect(isCancle);
+        bool isShow = !PavingAreaUtility.IsShow(_areaType);
+        PavingAreaUtility.Show(_areaType, isShow);
+        _SwitchSelect(isShow);
     }
 
     #endregion
