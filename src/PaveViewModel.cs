@@ -29,12 +29,12 @@ public class PaveViewModel : MonoBehaviour
 	void GetPave(GoodsCommonItemModel productModel)
 	{
 		string productUse = productModel.goods_common_use;
-		string useTail = String_Expand.Combine(productUse);
+		string combinedUse = String_Expand.Combine(productUse);
 
 		// A product with the same use code as the last one keeps the current channel layout and
 		// only fills a slot through the handler built on the first call. _lastProductUse starts at
 		// "-1", so the first product always rebuilds the layout.
-		if (_lastProductUse == useTail)
+		if (_lastProductUse == combinedUse)
 		{
 				if (_SetPassProduct != null)
 					_SetPassProduct(productModel);
@@ -42,7 +42,7 @@ public class PaveViewModel : MonoBehaviour
 				return;
 		}
 
-		_lastProductUse = useTail;
+		_lastProductUse = combinedUse;
 		PaveView_Pave.Instance.SelectQDPave();
 
 		// Use codes "10" and "12" take the corner-tile layout: pass 2 holds the corner tile and
@@ -53,7 +53,7 @@ public class PaveViewModel : MonoBehaviour
 
 			_SetPassProduct = (product) =>
 			{
-				if (product.goods_common_use == useTail)
+				if (product.goods_common_use == combinedUse)
 				{
 					SetZhuZhuanPassInfo(product);
 				}
@@ -69,7 +69,7 @@ public class PaveViewModel : MonoBehaviour
 
 			_SetPassProduct = (product) =>
 			{
-				if (product.goods_common_use == useTail)
+				if (product.goods_common_use == combinedUse)
 				{
 					SetZhuZhuanPassInfo(product);
 				}
