@@ -324,15 +324,15 @@ public class PaveViewModel : MonoBehaviour
 		// Fills the selected pass and then moves the selection to the next pass, wrapping to 0.
 		// With _passNum 3 and _currentIndex 2, pass 2 is filled and pass 0 is selected.
 		// _currentIndex becomes 3 and is reset to 0 on the next call.
-		int passCount = _passNum - 1;
-		if (_currentIndex > passCount)
+		int lastPassIndex = _passNum - 1;
+		if (_currentIndex > lastPassIndex)
 			_currentIndex = 0;
 		
 		_pavePassProduct[_currentIndex].SetPavePassInfo(productModel);
 		_SwitchSetPassProduct(_currentIndex, productModel);
 
 		int newIndex = _currentIndex + 1;
-		if (newIndex > passCount)
+		if (newIndex > lastPassIndex)
 		{
 			newIndex = 0;
 		}
