@@ -37,8 +37,8 @@ public class PavePassPanel : MonoBehaviour {
 		this._currentPassNum = int.Parse(pave.display_channel_number);
 		PavingManager.PavingTypeItem = pave;
 		string currentUse = product.goods_common_use;
-		string tempUse = String_Expand.Combine(currentUse);
-		if(tempUse == "9" || tempUse == "11"){//带拿头的特殊处理
+		string combinedUse = String_Expand.Combine(currentUse);
+		if(combinedUse == "9" || combinedUse == "11"){//带拿头的特殊处理
 			_OpenBg(int.Parse(pave.display_channel_number));
 			_passList[0].OpenObj();
 			_passList[1].OpenObj();
