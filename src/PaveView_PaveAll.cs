@@ -332,12 +332,12 @@ public class PaveView_PaveAll : MonoBehaviour
         return false;
 	}
 
-    private void _SelectFirstPaveCategoryItem(string paveCategroy)
+    private void _SelectFirstPaveCategoryItem(string paveType)
 	{
         // At most one key matches, since Dictionary keys are unique.
         foreach (var key in _paveCategoryFirstItem.Keys)
 		{
-            if (key == paveCategroy)
+            if (key == paveType)
 			{
                 _paveCategoryFirstItem[key].Select();
                 _InstPave(_paveCategoryFirstItem[key]._paveCategory, _paveParent.transform);
