@@ -101,8 +101,8 @@ public class PavePanel : MonoBehaviour {
 		_parentBgSp.height = height;
 	}
 
-	public void InstPave(PavingCategoryItemModel productModel){
-		ModelManager.GetPavingTypes(productModel, (list)=>{
+	public void InstPave(PavingCategoryItemModel paveCategory){
+		ModelManager.GetPavingTypes(paveCategory, (list)=>{
 			if(list == null || list.Count < 1){
 				Debug.Log ("该产品没有铺贴样式");
 				return;
