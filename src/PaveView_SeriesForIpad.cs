@@ -71,20 +71,20 @@ public class PaveView_SeriesForIpad : MonoBehaviour {
 
             // An empty list has no first category; otherwise its products load one second later.
             if (_data.list.Count < 1) return;
-            _firstProductList = _data.list[0];
+            _firstSeries = _data.list[0];
             Invoke("_InvokeInstFirstSeriesProduct",1);
         });
     }
 
-    private GoodsClassItemModel _firstProductList;
+    private GoodsClassItemModel _firstSeries;
     private void _InvokeInstFirstSeriesProduct()
     {
         // Only logs; the request below still runs with a null category.
-        if (_firstProductList==null)
+        if (_firstSeries==null)
         {
             Debug.LogError("没获取到第一个系列的产品");
         }
-        ModelManager.GetCategoryProducts(_firstProductList, (productList) =>
+        ModelManager.GetCategoryProducts(_firstSeries, (productList) =>
         {
             Debug.LogError("这里若来就是Bug");
         });
