@@ -53,7 +53,7 @@ public class PaveCategory : MonoBehaviour {
 	public void Rest(){
 		_name.color = Manager.Color102;
 		_arrow.color = Manager.Color102;
-		_arrow.transform.rotation = Quaternion.Euler(0, 0, 0);
+		_arrow.transform.rotation = Quaternion.identity;
 		_last = null;
 	}
 	public void Rest(int group){
