@@ -29,12 +29,12 @@ public class PaveViewModel : MonoBehaviour
 	void GetPave(GoodsCommonItemModel productModel)
 	{
 		string productUse = productModel.goods_common_use;
-		string useTail = String_Expand.Combine(productUse);
+		string combinedUse = String_Expand.Combine(productUse);
 
 		// A product with the same use code as the last one keeps the current channel layout and
 		// only fills a slot through the handler built on the first call. _lastProductUse starts at
 		// "-1", so the first product always rebuilds the layout.
-		if (_lastProductUse == useTail)
+		if (_lastProductUse == combinedUse)
 		{
 				if (_SetPassProduct != null)
 					_SetPassProduct(productModel);
@@ -42,7 +42,7 @@ public class PaveViewModel : MonoBehaviour
 				return;
 		}
 
-		_lastProductUse = useTail;
+		_lastProductUse = combinedUse;
 		PaveView_Pave.Instance.SelectQDPave();
 
 		// Use codes "10" and "12" take the corner-tile layout: pass 2 holds the corner tile and
@@ -53,7 +53,7 @@ public class PaveViewModel : MonoBehaviour
 
 			_SetPassProduct = (product) =>
 			{
-				if (product.goods_common_use == useTail)
+				if (product.goods_common_use == combinedUse)
 				{
 					SetZhuZhuanPassInfo(product);
 				}
@@ -69,7 +69,7 @@ public class PaveViewModel : MonoBehaviour
 
 			_SetPassProduct = (product) =>
 			{
-				if (product.goods_common_use == useTail)
+				if (product.goods_common_use == combinedUse)
 				{
 					SetZhuZhuanPassInfo(product);
 				}
@@ -324,15 +324,15 @@ public class PaveViewModel : MonoBehaviour
 		// Fills the selected pass and then moves the selection to the next pass, wrapping to 0.
 		// With _passNum 3 and _currentIndex 2, pass 2 is filled and pass 0 is selected.
 		// _currentIndex becomes 3 and is reset to 0 on the next call.
-		int passCount = _passNum - 1;
-		if (_currentIndex > passCount)
+		int lastPassIndex = _passNum - 1;
+		if (_currentIndex > lastPassIndex)
 			_currentIndex = 0;
 		
 		_pavePassProduct[_currentIndex].SetPavePassInfo(productModel);
 		_SwitchSetPassProduct(_currentIndex, productModel);
 
 		int newIndex = _currentIndex + 1;
-		if (newIndex > passCount)
+		if (newIndex > lastPassIndex)
 		{
 			newIndex = 0;
 		}
