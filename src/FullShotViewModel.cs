@@ -200,14 +200,14 @@ public class FullShotViewModel : MonoBehaviour
 	void _BtnSwitch ()
 	{
 		int _hasProduct = 0;
-		int _isSpossiableVR = 0;
+		int _isPossibleVR = 0;
 		if (Manager._currentPanorama.IsSupportVR ())
 		{
-			_isSpossiableVR = 1;
+			_isPossibleVR = 1;
 			_VR.SetActive (true);
 		} else
 		{
-			_isSpossiableVR = 0;
+			_isPossibleVR = 0;
 			_VR.SetActive (false);
 		}
 		Manager._currentPanorama.GetProductList (
@@ -231,7 +231,7 @@ public class FullShotViewModel : MonoBehaviour
                         _hasProduct = 1;
                         _details.SetActive(true);
                     }
-                    _SetBtnGroupBg(_isPossibleShare + _isSpossiableVR + _hasProduct);
+                    _SetBtnGroupBg(_isPossibleShare + _isPossibleVR + _hasProduct);
                     _btnGroupGrid.Reposition();
                 });
                 } else
@@ -245,7 +245,7 @@ public class FullShotViewModel : MonoBehaviour
                     {
                         _seamList = seamList;
                     });
-                    _SetBtnGroupBg(_isPossibleShare + _isSpossiableVR + _hasProduct);
+                    _SetBtnGroupBg(_isPossibleShare + _isPossibleVR + _hasProduct);
                     _btnGroupGrid.Reposition();
 
                 }
