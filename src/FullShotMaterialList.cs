@@ -43,7 +43,7 @@ public class FullShotMaterialList : MonoBehaviour {
 
 	void Start () {
 		_trans = transform;
-		_GetCompoment1 ();
+		_GetSeamCompoment ();
         _GetCompoment ();
 		UIEventListener.Get (_close).onClick += (GameObject g) => {
 			_OnClose();
@@ -85,7 +85,7 @@ public class FullShotMaterialList : MonoBehaviour {
 		_tweenS.Play (false);
 		_tweenA.Play (false);
 	}
-	void _GetCompoment1()
+	void _GetSeamCompoment()
     {
 		_seamGrid = _seamParent.GetComponent<UIGrid> ();
 	}
