@@ -21,7 +21,7 @@ public class Panoramic : MonoBehaviour
     /// </summary>
     private int _index = 0;
     //最后点击全景视频
-    private static Panoramic panoramicVideo = null;
+    private static Panoramic lastPanoramicVideo = null;
     //最后点击的全景视频序号
     private static int lastPanoramicVideoID = -1;
 
@@ -29,7 +29,7 @@ public class Panoramic : MonoBehaviour
     {
         // Static selection is cleared when any item is destroyed, so leaving the list forgets the
         // pick.
-        panoramicVideo = null;
+        lastPanoramicVideo = null;
         lastPanoramicVideoID = -1;
     }
     
@@ -70,16 +70,16 @@ public class Panoramic : MonoBehaviour
     public void ClickItem()
     {
         // Tapping the already selected item does nothing.
-        if (this == panoramicVideo)
+        if (this == lastPanoramicVideo)
             return;
-        if (panoramicVideo != null)
+        if (lastPanoramicVideo != null)
         {
-            _RestSelect(panoramicVideo);
+            _RestSelect(lastPanoramicVideo);
         }
 
         _Select();
 
-        panoramicVideo = this;
+        lastPanoramicVideo = this;
         lastPanoramicVideoID = this._index;
         _panoramicVideo.OpenURL();
     }
@@ -87,7 +87,7 @@ public class Panoramic : MonoBehaviour
     //滚动项目
     public void RollingItem()
     {
-        if (panoramicVideo != null)
+        if (lastPanoramicVideo != null)
         {
             // A recycled item is matched by index, since the object holding the selection may now
             // show another entry.
