@@ -21,18 +21,18 @@ public class FullShotSeam : MonoBehaviour {
 		});
         seam.GetProductThumbnail(tex =>{
 			// The longer side of the current widget becomes the limit for the new texture.
-			int w1 = _seamTex.width;
-			int h1 = _seamTex.height;
-			int w = w1 >= h1 ? w1 : h1;
+			int width = _seamTex.width;
+			int height = _seamTex.height;
+			int maxSide = width >= height ? width : height;
 			_seamTex.mainTexture = tex;
-			_SetImageSize (ref _seamTex,w);
+			_SetImageSize (ref _seamTex,maxSide);
 		});
         seam.GetSeamImage(tex =>{
-			int w1 = _seamColor.width;
-			int h1 = _seamColor.height;
-			int w = w1 >= h1 ? w1 : h1;
+			int width = _seamColor.width;
+			int height = _seamColor.height;
+			int maxSide = width >= height ? width : height;
 			_seamColor.mainTexture = tex;
-			_SetImageSize (ref _seamColor,w);
+			_SetImageSize (ref _seamColor,maxSide);
 			});
 	}
 
