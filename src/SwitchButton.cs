@@ -13,8 +13,8 @@ public class SwitchButton : MonoBehaviour {
     /// Despite the name, true means the switch can be pressed.
     /// </summary>
     private bool _Disabled = true;
-    private UnityEngine.Color32 _DColor = new UnityEngine.Color32(153, 153, 153, 255);
-    private UnityEngine.Color32 _AColor = new UnityEngine.Color32(51, 51, 51, 255);
+    private UnityEngine.Color32 _DColor = Manager.Color153;
+    private UnityEngine.Color32 _AColor = Manager.Color51;
 
     void Awake()
     {
