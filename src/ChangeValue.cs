@@ -45,22 +45,22 @@ public class ChangeValue : MonoBehaviour
         EventDelegate.Add(_r.onChange, () =>
         {
             _colorR = _StrToFloat(_r);
-            _SetCurrentCurrent();
+            _SetCurrentColor();
         });
         EventDelegate.Add(_g.onChange, () =>
         {
             _colorG = (_StrToFloat(_g));
-            _SetCurrentCurrent();
+            _SetCurrentColor();
         });
         EventDelegate.Add(_b.onChange, () =>
         {
             _colorB = (_StrToFloat(_b));
-            _SetCurrentCurrent();
+            _SetCurrentColor();
         });
         EventDelegate.Add(_a.onChange, () =>
         {
             _alpha = (_StrToFloat(_a));
-            _SetCurrentCurrent();
+            _SetCurrentColor();
         });
     }
 
@@ -68,7 +68,7 @@ public class ChangeValue : MonoBehaviour
     /// Any single field edit re-selects the whole color, combined with the other three stored
     /// channels.
     /// </summary>
-    void _SetCurrentCurrent()
+    void _SetCurrentColor()
     {
         _colorPicker.Select(new Color(_colorR, _colorG, _colorB, _alpha));
     }
