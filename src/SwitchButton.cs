@@ -10,9 +10,9 @@ public class SwitchButton : MonoBehaviour {
     [SerializeField]
     private UIPlayTween _TweenSwitch = null;
     /// <summary>
-    /// Despite the name, true means the switch can be pressed.
+    /// true means the switch can be pressed.
     /// </summary>
-    private bool _Disabled = true;
+    private bool _Enabled = true;
     private UnityEngine.Color32 _DColor = Manager.Color153;
     private UnityEngine.Color32 _AColor = Manager.Color51;
 
@@ -38,7 +38,7 @@ public class SwitchButton : MonoBehaviour {
             if (value)
             {
                 // Turning on also makes the switch usable.
-                this.Disabled = true;
+                this.Enabled = true;
                 _Value = true;
                 _TweenSwitch.Play(true);
             }
@@ -54,12 +54,12 @@ public class SwitchButton : MonoBehaviour {
     /// false turns the switch off, removes its collider and greys the label; true restores both.
     /// Needs a BoxCollider on this object.
     /// </summary>
-    public bool Disabled 
+    public bool Enabled 
     {
         set 
         {
-            _Disabled = value;
-            if (_Disabled) 
+            _Enabled = value;
+            if (_Enabled) 
             {
                 gameObject.GetComponent<BoxCollider>().enabled = true;
                 if (_BtnName == null) return;
@@ -82,7 +82,7 @@ public class SwitchButton : MonoBehaviour {
         {
             _AColor = value;
             // Colour only shows at once while usable; needs _BtnName set.
-            if (!_Disabled) return;
+            if (!_Enabled) return;
             _BtnName.color = _AColor;
         } 
     }
