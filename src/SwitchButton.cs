@@ -10,11 +10,11 @@ public class SwitchButton : MonoBehaviour {
     [SerializeField]
     private UIPlayTween _TweenSwitch = null;
     /// <summary>
-    /// Despite the name, true means the switch can be pressed.
+    /// true means the switch can be pressed.
     /// </summary>
-    private bool _Disabled = true;
-    private UnityEngine.Color32 _DColor = new UnityEngine.Color32(153, 153, 153, 255);
-    private UnityEngine.Color32 _AColor = new UnityEngine.Color32(51, 51, 51, 255);
+    private bool _Enabled = true;
+    private UnityEngine.Color32 _DColor = Manager.Color153;
+    private UnityEngine.Color32 _AColor = Manager.Color51;
 
     void Awake()
     {
@@ -38,7 +38,7 @@ public class SwitchButton : MonoBehaviour {
             if (value)
             {
                 // Turning on also makes the switch usable.
-                this.Disabled = true;
+                this.Enabled = true;
                 _Value = true;
                 _TweenSwitch.Play(true);
             }
@@ -54,12 +54,12 @@ public class SwitchButton : MonoBehaviour {
     /// false turns the switch off, removes its collider and greys the label; true restores both.
     /// Needs a BoxCollider on this object.
     /// </summary>
-    public bool Disabled 
+    public bool Enabled 
     {
         set 
         {
-            _Disabled = value;
-            if (_Disabled) 
+            _Enabled = value;
+            if (_Enabled) 
             {
                 gameObject.GetComponent<BoxCollider>().enabled = true;
                 if (_BtnName == null) return;
@@ -82,7 +82,7 @@ public class SwitchButton : MonoBehaviour {
         {
             _AColor = value;
             // Colour only shows at once while usable; needs _BtnName set.
-            if (!_Disabled) return;
+            if (!_Enabled) return;
             _BtnName.color = _AColor;
         } 
     }
